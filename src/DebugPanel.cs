@@ -457,7 +457,7 @@ public class DebugPanel : MonoBehaviour
 
 	public void OnLevelFailed()
 	{
-		PopupManager.Instance.GetPopup<PopupLevelFailed>().UpdateModel(1);
+		PopupManager.Instance.GetPopup<PopupLevelFailed>().UpdateModel(1, null, null);
 		PopupManager.Instance.GetPopup<PopupLevelFailed>().Open();
 	}
 
@@ -470,7 +470,7 @@ public class DebugPanel : MonoBehaviour
 
 	public void OnLevelPause()
 	{
-		PopupManager.Instance.GetPopup<PopupLevelPause>().UpdateModel(1, null, null);
+		PopupManager.Instance.GetPopup<PopupLevelPause>().UpdateModel(1, null, null, null);
 		PopupManager.Instance.GetPopup<PopupLevelPause>().Open();
 	}
 
@@ -532,7 +532,7 @@ public class DebugPanel : MonoBehaviour
 
 	public void OnShop()
 	{
-		PopupManager.Instance.GetPopup<PopupShop>().UpdateModel(null);
+		PopupManager.Instance.GetPopup<PopupShop>().UpdateModel(null, null);
 		PopupManager.Instance.GetPopup<PopupShop>().Open();
 	}
 

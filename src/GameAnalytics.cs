@@ -1,9 +1,10 @@
 using System.Collections.Generic;
 using Ralriro;
-using Ralriro.User;
+using static Ralriro.User;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.SceneManagement;
+using Time = UnityEngine.Time;
 
 
 public class GameAnalytics

@@ -1,4 +1,4 @@
-using Hatch;
+using static Hatch;
 using UnityEngine;
 using UnityEngine.UI;
 

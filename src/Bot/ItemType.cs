@@ -1,0 +1,10 @@
+namespace Bot {
+    public enum ItemType {
+        Simple,
+        Wind,
+        Pipe,
+        Stone,
+        Mirror,
+        Empty
+    }
+}

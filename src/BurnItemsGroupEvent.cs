@@ -1,0 +1,4 @@
+public class BurnItemsGroupEvent
+{
+    public int groupScore;
+}

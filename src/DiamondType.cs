@@ -1,0 +1,7 @@
+public enum DiamondType
+{
+    White,
+    FullHand,
+    SmallFullHand,
+    YellowMirror
+}

@@ -1,0 +1,4 @@
+// Namespace named by AudioManager.cs ("using Ext;"); nothing from it is used.
+namespace Ext
+{
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+public class FollowPosition : MonoBehaviour
+{
+    public void LateUpdate()
+    {
+        throw new NotImplementedException();
+    }
+}

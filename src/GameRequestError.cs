@@ -1,0 +1,8 @@
+public enum GameRequestError
+{
+    Ok = 0,
+    NoError = Ok,
+    None = Ok,
+    NetworkError,
+    ServerError
+}

@@ -1,0 +1,9 @@
+using System;
+
+public class PopupNotifications : PopupBase
+{
+    public void UpdateModel(Action onExitClosing)
+    {
+        m_onExitClosing = onExitClosing;
+    }
+}

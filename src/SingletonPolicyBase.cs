@@ -1,0 +1,4 @@
+// Singleton policy: the instance lives with its scene.
+public class SingletonPolicyBase
+{
+}

@@ -1,0 +1,4 @@
+// Singleton policy: the instance survives scene loads.
+public class SingletonPolicyDontDestroy : SingletonPolicyBase
+{
+}

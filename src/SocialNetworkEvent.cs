@@ -1,0 +1,5 @@
+public class SocialNetworkEvent
+{
+    public bool IsSuccess { get; set; }
+    public string Error { get; set; }
+}

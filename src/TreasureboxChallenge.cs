@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TreasureboxChallenge : MonoBehaviour
+{
+    public bool IsCompleted { get; private set; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// A trigger on the map path where the visual theme changes.
+public class VisualThemeTrigger : MonoBehaviour
+{
+}
