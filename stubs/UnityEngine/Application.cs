@@ -38,9 +38,16 @@ namespace UnityEngine
 
         public static void RegisterLogCallback(LogCallback handler) { s_logCallback = handler; }
 
+        internal static void ResetApp() { s_logCallback = null; }
+
         internal static void CallLogCallback(string condition, string stackTrace, LogType type)
         {
-            s_logCallback?.Invoke(condition, stackTrace, type);
+            var cb = s_logCallback;
+            if (cb == null) return;
+            s_logCallback = null;
+            try { cb(condition, stackTrace, type); }
+            catch (Exception) { }
+            finally { if (s_logCallback == null) s_logCallback = cb; }
         }
 
         public static void CaptureScreenshot(string filename)

@@ -1,4 +1,5 @@
 // Stand-in for Unity's player loop: the frame loop, messages, scenes and Instantiate copies (engine not available here).
+#pragma warning disable SYSLIB0050
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -357,6 +358,7 @@ namespace UnityEngine.StandIn
             ActiveScene = "";
             Time.ResetTime();
             Input.ResetInput();
+            Application.ResetApp();
             Errors.Clear();
             OnReset?.Invoke();
         }
@@ -463,7 +465,7 @@ namespace UnityEngine.StandIn
                 bool stub = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized) continue;
+                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!stub && (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))) continue;
                     if (TryCopy(f.GetValue(src), f.FieldType, map, depth, out var v)) f.SetValue(dst, v);
                 }
@@ -503,7 +505,7 @@ namespace UnityEngine.StandIn
                 return true;
             }
             var vt = value.GetType();
-            if (!vt.IsSerializable || (vt.Namespace != null && vt.Namespace.StartsWith("System"))) return false;
+            if ((vt.Attributes & TypeAttributes.Serializable) == 0 || (vt.Namespace != null && vt.Namespace.StartsWith("System"))) return false;
             var n = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(vt, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(vt);
             CopyFields(value, n, map, depth + 1);
