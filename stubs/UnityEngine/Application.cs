@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public static string dataPath
         {
-            get { return Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ?? Path.GetFullPath("data"); }
+            get { return Environment.GetEnvironmentVariable("UNITY_DATA_PATH") ?? Path.Combine(AppContext.BaseDirectory, "data"); }
         }
 
         public static string persistentDataPath

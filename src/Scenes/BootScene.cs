@@ -1,0 +1,6 @@
+public static class BootScene
+{
+    public static void Build()
+    {
+    }
+}

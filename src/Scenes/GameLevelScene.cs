@@ -1,0 +1,6 @@
+public static class GameLevelScene
+{
+    public static void Build()
+    {
+    }
+}

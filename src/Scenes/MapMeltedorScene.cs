@@ -1,0 +1,6 @@
+public static class MapMeltedorScene
+{
+    public static void Build()
+    {
+    }
+}

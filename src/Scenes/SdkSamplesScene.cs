@@ -1,0 +1,6 @@
+public static class SdkSamplesScene
+{
+    public static void Build()
+    {
+    }
+}
