@@ -22,6 +22,10 @@ public static class HostScreen
         {
             s.AppendLine("hud: " + Texts(hud.gameObject));
         }
+        if (LevelManager.Instance != null)
+        {
+            DescribeLevel(s, LevelManager.Instance);
+        }
         foreach (string line in GUI.drawnLabels)
         {
             s.AppendLine("label: " + line);
@@ -31,6 +35,39 @@ public static class HostScreen
             s.AppendLine("error: " + Engine.Errors[s_errorsShown].Message);
         }
         return s.ToString();
+    }
+
+    static void DescribeLevel(StringBuilder s, LevelManager level)
+    {
+        s.Append("level: " + GameManager.Instance.CurrentLevelDataName + " (" + level.CurrentStateName + ") score " + level.Score);
+        s.Append(level.TimeLimit > 0 ? ", time left " + level.TimeLeft.ToString("0.0") + " s" : ", turns left " + level.TurnsLeft);
+        s.AppendLine(", stars " + level.Stars + " (bronze " + level.StarLimitBronze + ", silver " + level.StarLimitSilver +
+            ", gold " + level.StarLimitGold + (level.StarLimitHero > 0 ? ", hero " + level.StarLimitHero : "") + ")");
+        LevelGrid grid = level.Grid;
+        for (int row = grid.Height - 1; row >= 0; row--)
+        {
+            s.Append("  row " + row + ":");
+            for (int column = 0; column < grid.Width; column++)
+            {
+                GridCell cell = grid[column, row];
+                string items = string.Join("+", cell.GetComponentsInChildren<BaseItem>().Select(Item));
+                s.Append(" " + (items.Length > 0 ? items : ".").PadRight(6));
+            }
+            s.AppendLine();
+        }
+        s.AppendLine("queue: " + string.Join(" ", level.TurnQueue.Items.Where(i => i != null).Select(Item)));
+    }
+
+    // A linkable item as c<colour>s<symbol> ("-" for none); other items by kind (and colour).
+    static string Item(BaseItem item)
+    {
+        LinkableItem linkable = item as LinkableItem;
+        if (linkable != null)
+        {
+            return "c" + (linkable.ColorIndex < 0 ? "-" : linkable.ColorIndex.ToString()) + "s" + (linkable.SymbolIndex < 0 ? "-" : linkable.SymbolIndex.ToString());
+        }
+        ColoredBaseItem colored = item as ColoredBaseItem;
+        return item.GetType().Name.Replace("Item", "") + (colored != null ? colored.ColorIndex.ToString() : "");
     }
 
     static T[] Live<T>() where T : Component

@@ -19,6 +19,7 @@ public static class Program
                 scene = args[i + 1];
             }
         }
+        GameServer.StartIfNotRunning(GameClient.GameServerUrl);
         Scenes.RegisterAll();
         Engine.LoadScene(scene);
         Engine.Frame();

@@ -20,6 +20,7 @@ public class FirstStart : MonoBehaviour
             SingletonMonoBehaviour<PopupManager>.Instance.ShowOverlayCurtain(true);
         }
 
+        new CoppaCheck().Present(() => {
         if (PlayerPrefs.GetInt("FirstTimeStart", 1) == 1)
         {
             PlayerPrefs.SetInt("FirstTimeStart", 0);
@@ -29,6 +30,7 @@ public class FirstStart : MonoBehaviour
         {
             SingletonMonoBehaviour<GameManager>.Instance.GoToMap();
         }
+        });
     }
 
     private void OnGameManagerSceneLoaded()
