@@ -125,7 +125,7 @@ public class ComboPanel : MonoBehaviour
 
 			if(!m_isSmallGemsEnabled)
 			{
-				LevelManager.Instance.AddBonusScore(m_bonusScore);
+				LevelManager.Instance.AddBonusScore(groupComboBonus);
 			}
         }
     }

@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Threading.Tasks;
 using UnityEngine;
 using srv;
 
@@ -24,8 +28,22 @@ public class GameClient : SingletonMonoBehaviour<GameClient, SingletonPolicyDont
         }
     }
 
-    public string AccessToken { get; private set; }
+    private static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
+    [SerializeField] private int m_retryCount = 2;
+    [SerializeField] private float m_retryDelay = 1f;
+
+    public string AccessToken
+    {
+        get { return Hatch.ServiceIdentity.AccessToken; }
+    }
+
     public bool IsFailBuyItem { get; set; }
+
+    void Start()
+    {
+        Hatch.Login();
+    }
 
     public void PlayerStatus(Action<GameRequestError, PlayerStatusResponse> callback = null)
     {
@@ -67,6 +85,29 @@ public class GameClient : SingletonMonoBehaviour<GameClient, SingletonPolicyDont
         Send<ResponseBase>(new RequestSendFeedback(feedback), null);
     }
 
+    public void BuyItem(string itemProductId, string uuid, int discountLevel, Action<GameRequestError, PlayerStatusResponse> callback)
+    {
+        if (IsFailBuyItem)
+        {
+            if (callback != null)
+            {
+                callback(GameRequestError.ServerError, null);
+            }
+            return;
+        }
+        Send(new RequestBuyItem(itemProductId, uuid, discountLevel), callback);
+    }
+
+    public void CancelBuyItem(string uuid, Action<GameRequestError, PlayerStatusResponse> callback)
+    {
+        Send(new RequestCancelBuyItem(uuid), callback);
+    }
+
+    public void GiftCode(int type, string installId, long serverNow, Action<GameRequestError, GiftCodeResponse> callback)
+    {
+        Send(new RequestGiftCode(type, installId, serverNow), callback);
+    }
+
     public void DebugPlayerSetCoins(int coins)
     {
         Send<PlayerStatusResponse>(new RequestDebugSetCoins(coins), null);
@@ -84,6 +125,96 @@ public class GameClient : SingletonMonoBehaviour<GameClient, SingletonPolicyDont
 
     private void Send<T>(GameRequest<T> request, Action<GameRequestError, T> callback) where T : ResponseBase
     {
-        throw new NotImplementedException();
+        request.Handler = callback;
+        if (request.RetryCount == 0)
+        {
+            request.RetryCount = m_retryCount;
+        }
+        StartCoroutine(DoSend(request));
+    }
+
+    // The HTTP call runs on the thread pool; its answer is handled here, on the main thread, inside a frame.
+    private IEnumerator DoSend<T>(GameRequest<T> request) where T : ResponseBase
+    {
+        GameRequestError error;
+        for (int attempt = 0; ; attempt++)
+        {
+            Task<KeyValuePair<int, string>> task = Fetch(request.Type, request.Url, request.PostData);
+            while (!task.IsCompleted)
+            {
+                yield return null;
+            }
+            int status = task.Result.Key;
+            error = status == 0 ? GameRequestError.NetworkError : GameRequestError.ServerError;
+            if (status != 0)
+            {
+                try
+                {
+                    request.HandleRequestComplete(task.Result.Value);
+                    if (status == 200 && request.Response != null && string.IsNullOrEmpty(request.Response.errorMessage))
+                    {
+                        error = GameRequestError.Ok;
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+            if (error == GameRequestError.Ok)
+            {
+                break;
+            }
+            if (error != GameRequestError.NetworkError || attempt >= request.RetryCount)
+            {
+                request.HandleRequestFailed(task.Result.Value, error);
+                break;
+            }
+            yield return new WaitForSeconds(m_retryDelay);
+        }
+
+        T response = request.Response as T;
+        if (error == GameRequestError.Ok)
+        {
+            PlayerStatusResponse status = response as PlayerStatusResponse;
+            if (status != null)
+            {
+                SingletonMonoBehaviour<GameProgress>.Instance.UpdateFromServer(status.lastLevelIndex, status.progress, status.extraLives);
+                SingletonMonoBehaviour<GameProgress>.Instance.DailyRewardNextTimeMillis = status.dailyReward.nextTimeMillis;
+                SingletonMonoBehaviour<Inventory>.Instance.HardCoinsCount = status.coins;
+                if (OnPlayerStatusUpdate != null)
+                {
+                    OnPlayerStatusUpdate(status);
+                }
+            }
+            if (response is Messages && OnMessagesStatusUpdate != null)
+            {
+                OnMessagesStatusUpdate(response as Messages);
+            }
+        }
+        if (request.Handler != null)
+        {
+            request.Handler(error, response);
+        }
+    }
+
+    private static async Task<KeyValuePair<int, string>> Fetch(HttpRequestType type, string url, byte[] postData)
+    {
+        try
+        {
+            var message = new HttpRequestMessage(type == HttpRequestType.POST ? HttpMethod.Post : HttpMethod.Get, url);
+            if (postData != null)
+            {
+                message.Content = new ByteArrayContent(postData);
+                message.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+            }
+            using (HttpResponseMessage answer = await s_http.SendAsync(message))
+            {
+                return new KeyValuePair<int, string>((int)answer.StatusCode, await answer.Content.ReadAsStringAsync());
+            }
+        }
+        catch (Exception e)
+        {
+            return new KeyValuePair<int, string>(0, e.Message);
+        }
     }
 }

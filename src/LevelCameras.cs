@@ -1,7 +1,6 @@
-using System;
 using UnityEngine;
 
-// The main (board), HUD and popups cameras, and conversions of world points between them.
+// The main (board) and HUD cameras of the level, and conversions of world points between them and the popups camera.
 public class LevelCameras : MonoBehaviour
 {
     private static LevelCameras s_instance;
@@ -19,18 +18,23 @@ public class LevelCameras : MonoBehaviour
         s_instance = this;
     }
 
+    private static Vector3 Convert(Camera from, Camera to, Vector3 point)
+    {
+        return from != null && to != null ? to.ScreenToWorldPoint(from.WorldToScreenPoint(point)) : point;
+    }
+
     public static Vector3 WorldFromHudToMainPoint(Vector3 hudWorldPoint)
     {
-        throw new NotImplementedException();
+        return Convert(HudCamera, MainCamera, hudWorldPoint);
     }
 
     public static Vector3 WorldFromMainToHudPoint(Vector3 mainWorldPoint)
     {
-        throw new NotImplementedException();
+        return Convert(MainCamera, HudCamera, mainWorldPoint);
     }
 
     public static Vector3 WorldFromPopupsToMainPoint(Vector3 popupsWorldPoint)
     {
-        throw new NotImplementedException();
+        return Convert(PopupManager.Instance.PopupCamera, MainCamera, popupsWorldPoint);
     }
 }

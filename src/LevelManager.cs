@@ -1,16 +1,22 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
-// Runs a level of the "GameLevel" scene: turns, score, stars, boosters and challenges.
+// Runs a level of the "GameLevel" scene: loads it from the LevelData object, takes the player's drops, links,
+// burns and scores groups, lets items fall, counts turns or time and ends the level.
 public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicyBase>
 {
     [Serializable]
     public class LevelParams
     {
         public int m_starLimitBronze;
+        public int m_starLimitSilver;
         public int m_starLimitGold;
         public int m_starLimitHero;
         public float m_timeLimit = -1f;
+        public int m_turnsCount = -1;
+        public List<int> m_colors = new List<int>();
+        public List<int> m_symbols = new List<int>();
     }
 
     [SerializeField]
@@ -21,6 +27,8 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
     private TurnQueue m_turnQueue;
     [SerializeField]
     private Starbar m_starbar;
+    [SerializeField]
+    private HeroChallenge m_heroChallenge;
     [SerializeField]
     private Transform m_timeBonusesTarget;
     [SerializeField]
@@ -38,7 +46,27 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
     [SerializeField]
     private int m_broochScore;
     [SerializeField]
+    private int m_comboBonusPercent = 50;
+    [SerializeField]
+    private float m_timeBonus = 2f;
+    [SerializeField]
     private FSM m_fsm = new FSM();
+
+    private FSM.State m_stateLevelStart;
+    private FSM.State m_statePlayerMove;
+    private FSM.State m_statePause;
+    private FSM.State m_stateLinkItems;
+    private FSM.State m_stateBurnItems;
+    private FSM.State m_stateFallItems;
+    private FSM.State m_stateTurnEnd;
+    private FSM.State m_stateLevelComplete;
+    private FSM.State m_stateLevelFailed;
+    private FSM.State m_nextState;
+
+    private List<MonoBehaviour> m_waitList = new List<MonoBehaviour>();
+    private List<List<LinkableItem>> m_groups;
+    private BaseItem m_draggedItem;
+    private BaseItem m_droppedItem;
 
     public LevelGrid Grid { get { return m_grid; } }
     public LevelGrid SmallGrid { get { return m_smallGrid; } }
@@ -62,7 +90,6 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
     public int StarLimitGold { get; private set; }
     public int StarLimitHero { get; private set; }
     public int Score { get; private set; }
-    public int Stars { get; private set; }
     public int TurnIndex { get; private set; }
     public int TurnsLeft { get; set; }
     public int MaxTurnsCount { get; private set; }
@@ -75,59 +102,443 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
     public int TargetMirrorsCount { get; private set; }
     public int TargetTreasureboxesCount { get; private set; }
     public int TargetBroochesCount { get; private set; }
-    public int TargetItemsOnField { get; private set; }
+    public int TargetItemsOnField { get; private set; } = -1;
     public bool IsLevelAbandoned { get; private set; }
+
+    public int Stars
+    {
+        get { return Score >= StarLimitGold ? 3 : (Score >= StarLimitSilver ? 2 : (Score >= StarLimitBronze ? 1 : 0)); }
+    }
+
+    private static LevelData CurrentLevelData
+    {
+        get { return GameObject.FindGameObjectWithTag("LevelData").GetComponent<LevelData>(); }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        LoadParams();
+    }
+
+    private void Start()
+    {
+        LoadLevel();
+        m_fsm.Start(BuildFSM(), gameObject);
+        GameAnalytics.SendLevelStart();
+    }
+
+    private void Update()
+    {
+        m_fsm.Update();
+    }
+
+    private void LoadParams()
+    {
+        LevelParams levelParams = CurrentLevelData.Params;
+        StarLimitBronze = levelParams.m_starLimitBronze;
+        StarLimitSilver = levelParams.m_starLimitSilver;
+        StarLimitGold = levelParams.m_starLimitGold;
+        StarLimitHero = levelParams.m_starLimitHero;
+        TimeLimit = TimeLeft = levelParams.m_timeLimit;
+        MaxTurnsCount = TurnsLeft = levelParams.m_turnsCount;
+        ColorsAndSymbolsConfig = new ColorsAndSymbolsConfig();
+        ColorsAndSymbolsConfig.AllowedColors.AddRange(levelParams.m_colors);
+        ColorsAndSymbolsConfig.AllowedSymbols.AddRange(levelParams.m_symbols);
+        ItemColorEnabled = levelParams.m_colors.Count > 0;
+        ItemSymbolEnabled = levelParams.m_symbols.Count > 0;
+        Score = TurnIndex = ComboIndex = 0;
+        IsLevelAbandoned = false;
+    }
+
+    // Every part of the level (grid, queue, hatcheries ...) takes its data from the level file under its data key.
+    private void LoadLevel()
+    {
+        LevelData levelData = CurrentLevelData;
+        foreach (IDictionarySerializable part in GetComponentsInChildren<IDictionarySerializable>())
+        {
+            Dictionary<string, object> data = levelData.GetData(part.GetDataKey());
+            if (data != null)
+            {
+                part.SetData(data);
+            }
+        }
+    }
+
+    private void ResetLevel()
+    {
+        m_waitList.Clear();
+        m_draggedItem = m_droppedItem = null;
+        LoadParams();
+        LoadLevel();
+        EventManager.SendSimpleEvent(Events.LevelReset);
+        GoTo(m_stateLevelStart);
+    }
+
+    private FSM.State BuildFSM()
+    {
+        m_stateLevelStart = AddState("LevelStart", null, UpdateLevelStart);
+        m_statePlayerMove = AddState("PlayerMove", EnterPlayerMove, UpdatePlayerMove);
+        m_statePause = AddState("Pause", null, null);
+        m_stateLinkItems = AddState("LinkItems", null, UpdateLinkItems);
+        m_stateBurnItems = AddState("BurnItems", EnterBurnItems, s => WhenSettled(m_stateFallItems));
+        m_stateFallItems = AddState("FallItems", EnterFallItems, s => WhenSettled(m_stateLinkItems));
+        m_stateTurnEnd = AddState("TurnEnd", EnterTurnEnd, UpdateTurnEnd);
+        m_stateLevelComplete = AddState("LevelComplete", EnterLevelComplete, null);
+        m_stateLevelFailed = AddState("LevelFailed", EnterLevelFailed, null);
+        return m_stateLevelStart;
+    }
+
+    private FSM.State AddState(string name, Action<FSM.State> onEnter, Action<FSM.State> onUpdate)
+    {
+        FSM.State state = new FSM.State { name = name, fsm = m_fsm };
+        if (onEnter != null)
+        {
+            state.onEnter = onEnter;
+        }
+        if (onUpdate != null)
+        {
+            state.onUpdate = onUpdate;
+        }
+        m_fsm.AnyState.AddTransition(new FSM.Transition { to = state, condition = (from, to) => IsNextState(to) });
+        return state;
+    }
+
+    private bool IsNextState(FSM.State state)
+    {
+        if (m_nextState != state)
+        {
+            return false;
+        }
+        m_nextState = null;
+        return true;
+    }
+
+    private void GoTo(FSM.State state)
+    {
+        m_nextState = state;
+    }
+
+    private void WhenSettled(FSM.State next)
+    {
+        if (IsSettled())
+        {
+            GoTo(next);
+        }
+    }
+
+    // Nothing moves, burns or waits, and no item can make a new link.
+    private bool IsSettled()
+    {
+        if (m_waitList.Count > 0)
+        {
+            return false;
+        }
+        for (int i = 0; i < m_grid.Count; i++)
+        {
+            LinkableItem item = m_grid[i].GetCellItem<LinkableItem>();
+            if (!m_grid[i].IsAllCellItemsIdle() || (item != null && StateItemLink.Link(item, null)))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
+    private void UpdateLevelStart(FSM.State state)
+    {
+        EventManager.SendSimpleEvent(Events.LevelDataLoaded);
+        EventManager.SendSimpleEvent(Events.ShowChallengeIcon);
+        GoTo(m_statePlayerMove);
+    }
+
+    private void EnterPlayerMove(FSM.State state)
+    {
+        ComboIndex = 0;
+        if (m_turnQueue.Items.Count > 0)
+        {
+            m_turnQueue.Items[0].ProcessEvent(Events.FirstItemInQueue);
+        }
+        EventManager.SendSimpleEvent(Events.LevelPlayerMove);
+    }
+
+    private void UpdatePlayerMove(FSM.State state)
+    {
+        if (m_nextState != null)
+        {
+            return;
+        }
+        if (TimeLimit >= 0f)
+        {
+            TimeLeft = Mathf.Max(0f, TimeLeft - Time.deltaTime);
+            if (TimeLeft <= 0f)
+            {
+                CancelDrag();
+                EndLevel();
+                return;
+            }
+        }
+        if (m_waitList.Count > 0)
+        {
+            return;
+        }
+        if (m_draggedItem == null && Input.GetKeyUp(KeyCode.Escape) && !PopupManager.Instance.IsAnyPopupOpen())
+        {
+            Pause();
+            return;
+        }
+        HandleDrag();
+    }
+
+    // The player drags the first queued item with the mouse and releases it over a column.
+    private void HandleDrag()
+    {
+        if (m_turnQueue.Items.Count == 0)
+        {
+            return;
+        }
+        BaseItem first = m_turnQueue.Items[0];
+        Vector3 point = LevelCameras.MainCamera.ScreenToWorldPoint(Input.mousePosition);
+        point.z = first.transform.position.z;
+        if (Input.GetMouseButtonDown(0) && Vector3.Distance(point, first.transform.position) < m_grid.CellSize * 0.5f)
+        {
+            m_draggedItem = first;
+            first.ProcessEvent(Events.DragItem);
+        }
+        if (m_draggedItem == null)
+        {
+            return;
+        }
+        first.transform.position = point;
+        if (Input.GetMouseButtonUp(0))
+        {
+            int column = Mathf.FloorToInt((point.x - m_grid.transform.position.x) / m_grid.CellSize);
+            int row = column >= 0 && column < m_grid.Width ? m_grid.GetTopOpenRow(column) : -1;
+            if (row < 0)
+            {
+                CancelDrag();
+                return;
+            }
+            m_draggedItem = null;
+            m_turnQueue.TakeFirst();
+            first.SetCell(m_grid[column, row]);
+            first.GetComponent<ItemStateParams>().TurnIndex = TurnIndex;
+            first.ProcessEvent(Events.ItemDropped);
+            m_droppedItem = first;
+            GoTo(m_stateLinkItems);
+        }
+    }
+
+    private void CancelDrag()
+    {
+        if (m_draggedItem != null)
+        {
+            m_draggedItem.ProcessEvent(Events.FirstItemInQueue);
+            m_draggedItem = null;
+            m_turnQueue.Arrange();
+        }
+    }
+
+    private void UpdateLinkItems(FSM.State state)
+    {
+        if (IsSettled())
+        {
+            m_groups = m_grid.GetLinkedGroups();
+            GoTo(m_groups.Count > 0 ? m_stateBurnItems : m_stateTurnEnd);
+        }
+    }
+
+    // Each group scores (n*n+n)*15, n counting an item once per link kind; a linked item loses the linked colour
+    // or symbol, and goes when nothing is left.
+    private void EnterBurnItems(FSM.State state)
+    {
+        int[] scores = new int[m_groups.Count];
+        Vector3[] middles = new Vector3[m_groups.Count];
+        for (int g = 0; g < m_groups.Count; g++)
+        {
+            int length = 0;
+            foreach (LinkableItem item in m_groups[g])
+            {
+                middles[g] += item.transform.position / m_groups[g].Count;
+                length += (item.HasColorLinks() ? 1 : 0) + (item.HasSymbolLinks() ? 1 : 0);
+            }
+            foreach (LinkableItem item in m_groups[g])
+            {
+                item.GetComponent<ItemStateParams>().BurnMiddlePosition = middles[g];
+            }
+            scores[g] = GetGroupScore(length);
+        }
+        GetComponent<ModifiedItemGroupsProcessor>().Process(m_groups, m_droppedItem);
+        for (int g = 0; g < m_groups.Count; g++)
+        {
+            AddBonusScore(scores[g]);
+            EventManager.SendEvent(new BurnItemsGroupEvent { groupScore = scores[g] });
+            ChainScore chainScore = ChainScore.Instantiate(middles[g]);
+            chainScore.SetValue(scores[g]);
+            chainScore.Animate();
+            foreach (LinkableItem item in m_groups[g])
+            {
+                bool isLeft = (item.HasColor && !item.HasColorLinks()) || (item.HasSymbol && !item.HasSymbolLinks());
+                item.ProcessEvent(isLeft ? Events.BurnItem : Events.ItemDestroy);
+            }
+        }
+    }
+
+    private void EnterFallItems(FSM.State state)
+    {
+        m_droppedItem = null;
+        ComboIndex++;
+        m_grid.FallItems();
+    }
+
+    private void EnterTurnEnd(FSM.State state)
+    {
+        TurnIndex++;
+        if (MaxTurnsCount > 0)
+        {
+            TurnsLeft--;
+        }
+        EventManager.SendSimpleEvent(Events.LevelTurnEnd);
+    }
+
+    private void UpdateTurnEnd(FSM.State state)
+    {
+        if (!IsSettled())
+        {
+            return;
+        }
+        bool canDrop = false;
+        for (int column = 0; column < m_grid.Width; column++)
+        {
+            canDrop |= m_grid.GetTopOpenRow(column) >= 0;
+        }
+        if ((MaxTurnsCount > 0 && TurnsLeft <= 0) || !canDrop)
+        {
+            EndLevel();
+        }
+        else
+        {
+            GoTo(m_statePlayerMove);
+        }
+    }
+
+    private void EndLevel()
+    {
+        GoTo(Score >= StarLimitBronze ? m_stateLevelComplete : m_stateLevelFailed);
+    }
+
+    private void EnterLevelComplete(FSM.State state)
+    {
+        GameManager gameManager = GameManager.Instance;
+        PopupLevelComplete popup = PopupManager.Instance.GetPopup<PopupLevelComplete>();
+        popup.UpdateModel(gameManager.CurrentLevelIndex, Stars, Score);
+        popup.Open();
+        gameManager.HandleLevelComplete(Score, Stars);
+    }
+
+    private void EnterLevelFailed(FSM.State state)
+    {
+        GameManager gameManager = GameManager.Instance;
+        if (IsLevelAbandoned)
+        {
+            gameManager.GoToMap();
+        }
+        else
+        {
+            PopupLevelFailed popup = PopupManager.Instance.GetPopup<PopupLevelFailed>();
+            popup.UpdateModel(gameManager.CurrentLevelIndex, Retry, gameManager.GoToMap);
+            popup.Open();
+        }
+        gameManager.HandleLevelFailed();
+    }
+
+    // Retry restarts the level in place.
+    private void Retry()
+    {
+        GameManager.Instance.StartLevel(GameManager.Instance.CurrentLevelIndex);
+        ResetLevel();
+    }
+
+    public void Pause()
+    {
+        if (m_fsm.IsCurrent(m_statePlayerMove) && m_nextState == null)
+        {
+            CancelDrag();
+            GoTo(m_statePause);
+            PopupLevelPause popup = PopupManager.Instance.GetPopup<PopupLevelPause>();
+            popup.UpdateModel(GameManager.Instance.CurrentLevelIndex, () => GoTo(m_statePlayerMove), GiveUp, null);
+            popup.Open();
+        }
+    }
+
+    private void GiveUp()
+    {
+        IsLevelAbandoned = true;
+        GoTo(m_stateLevelFailed);
+    }
 
     public int GetRandomColor()
     {
-        throw new NotImplementedException();
+        List<int> colors = ColorsAndSymbolsConfig.AllowedColors;
+        return colors.Count > 0 ? colors[UnityEngine.Random.Range(0, colors.Count)] : -1;
     }
 
     public int GetRandomSymbol()
     {
-        throw new NotImplementedException();
+        List<int> symbols = ColorsAndSymbolsConfig.AllowedSymbols;
+        return symbols.Count > 0 ? symbols[UnityEngine.Random.Range(0, symbols.Count)] : -1;
     }
 
     public void AddToWaitList(MonoBehaviour waiter)
     {
-        throw new NotImplementedException();
+        m_waitList.Add(waiter);
     }
 
+    // An item that hit the roof reaches the time target last: in a timed level it brings a time bonus.
     public void RemoveFromWaitList(MonoBehaviour waiter)
     {
-        throw new NotImplementedException();
+        m_waitList.Remove(waiter);
+        if (waiter is SimpleItem && TimeLimit >= 0f)
+        {
+            TimeLeft += m_timeBonus;
+            EventManager.SendSimpleEvent(Events.TimeBonusCollected);
+        }
     }
 
     public int GetGroupScore(int groupLength)
     {
-        throw new NotImplementedException();
+        return (groupLength * groupLength + groupLength) * 15;
     }
 
     public int GetGroupComboBonusScore(int groupScore)
     {
-        throw new NotImplementedException();
+        return groupScore * ComboIndex * m_comboBonusPercent / 100;
     }
 
     public int GetMinComboBonusScore()
     {
-        throw new NotImplementedException();
+        return GetGroupScore(2) * m_comboBonusPercent / 100;
     }
 
     public void AddBonusScore(int score)
     {
-        throw new NotImplementedException();
+        Score += score;
+        EventManager.SendSimpleEvent(Events.StarbarScoreUpdated);
+        if (m_heroChallenge != null)
+        {
+            m_heroChallenge.HandleScoreUpdated();
+        }
     }
 
     public void HandleBombExploded()
     {
-        throw new NotImplementedException();
+        GoTo(m_stateLevelFailed);
     }
 
     public Rect GetAllowedInputRect()
     {
-        throw new NotImplementedException();
+        return new Rect();
     }
-
     public BoosterBase GetBoosterInChildren(PuzzleData.BoosterId id)
     {
         foreach (BoosterBase booster in GetComponentsInChildren<BoosterBase>())
@@ -147,21 +558,22 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
 
     public PuzzleData.BoosterId GetLevelBoosterId()
     {
-        throw new NotImplementedException();
+        return CurrentLevelData.m_type == LevelData.LevelType.Classic ? PuzzleData.BoosterId.Prismatic : PuzzleData.BoosterId.GoldenHammer;
     }
 
     public float GetLevelCompleteness()
     {
-        throw new NotImplementedException();
+        return StarLimitBronze > 0 ? Mathf.Clamp01((float)Score / StarLimitBronze) : 1f;
     }
 
     public void DebugLevelFailed()
     {
-        throw new NotImplementedException();
+        GoTo(m_stateLevelFailed);
     }
 
     public void DebugLevelComplete(int stars, int extraScores)
     {
-        throw new NotImplementedException();
+        Score = (stars >= 3 ? StarLimitGold : (stars == 2 ? StarLimitSilver : StarLimitBronze)) + extraScores;
+        GoTo(m_stateLevelComplete);
     }
 }

@@ -23,7 +23,8 @@ public class LevelsBranch
 
     public void Init()
     {
-        throw new NotImplementedException();
+        LastPlayedLevelIndex = Mathf.Clamp(GameProgress.Instance.GetLastPlayedLevel(m_dataKey), 0, Mathf.Max(0, m_levels.Count - 1));
+        CurrentLevelIndex = LastPlayedLevelIndex;
     }
 
     public void SetCurrentLevelIndex(int index)
@@ -33,7 +34,8 @@ public class LevelsBranch
 
     public void SetLastPlayedLevelIndex(int index)
     {
-        throw new NotImplementedException();
+        LastPlayedLevelIndex = index;
+        GameProgress.Instance.SetLastPlayedLevel(m_dataKey, index, GetLevelDataNameByLevelIndex(index));
     }
 
     public string GetLevelDataNameByLevelIndex(int levelIndex)
@@ -58,21 +60,30 @@ public class LevelsBranch
 
     public bool IsHeroChallengeLevel(int levelIndex)
     {
-        throw new NotImplementedException();
+        return GetLevelParams(levelIndex).m_starLimitHero > 0;
     }
 
     public int GetCurrentEpisodeIndex()
     {
-        throw new NotImplementedException();
+        return GetEpisodeIndexByLevelIndex(CurrentLevelIndex);
     }
 
+    // A gate level closes its episode: the episode of a level is the number of gates before it.
     public int GetEpisodeIndexByLevelIndex(int levelIndex)
     {
-        throw new NotImplementedException();
+        int episode = 0;
+        for (int i = 0; i < levelIndex && i < m_levels.Count; i++)
+        {
+            if (m_levels[i].IsGate)
+            {
+                episode++;
+            }
+        }
+        return episode;
     }
 
     public LevelManager.LevelParams GetLevelParams(int levelIndex)
     {
-        throw new NotImplementedException();
+        return m_levels[levelIndex].Params;
     }
 }

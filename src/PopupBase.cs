@@ -10,8 +10,24 @@ public class PopupBase : MonoBehaviour
     private bool m_isUsingDynamicOverlay = false;
     [SerializeField]
     private bool m_isControllingCounters = false;
+    [SerializeField]
+    private PopupManager.Direction m_openFrom = PopupManager.Direction.Up;
+    [SerializeField]
+    private PopupManager.Direction m_closeTo = PopupManager.Direction.Down;
 
     protected Action m_onExitClosing = null;
+
+    private FSM m_fsm = new FSM();
+    private FSM.State m_stateClosed;
+    private FSM.State m_stateOpening;
+    private FSM.State m_stateOpened;
+    private FSM.State m_stateClosing;
+    private FSM.State m_nextState;
+
+    private Vector3 m_originalPosition;
+    private Action m_onOpened;
+    private Action m_onClosed;
+    private Action m_pendingClose;
 
     public PopupManager.OverlayType OverlayType { get { return m_overlayType; } }
     public bool IsUsingDynamicOverlay { get { return m_isUsingDynamicOverlay; } }
@@ -19,22 +35,44 @@ public class PopupBase : MonoBehaviour
 
     public Vector2 StartPosition
     {
-        get { throw new NotImplementedException(); }
+        get { return (Vector2)m_originalPosition + Offset(m_openFrom); }
     }
 
     public Vector3 OriginalPosition
     {
-        get { throw new NotImplementedException(); }
+        get { return m_originalPosition; }
     }
 
     public Vector2 EndPosition
     {
-        get { throw new NotImplementedException(); }
+        get { return (Vector2)m_originalPosition + Offset(m_closeTo); }
+    }
+
+    private Vector2 Offset(PopupManager.Direction direction)
+    {
+        RectTransform parent = transform.parent as RectTransform;
+        Vector2 size = parent != null ? parent.rect.size : new Vector2(Screen.width, Screen.height);
+        switch (direction)
+        {
+            case PopupManager.Direction.Left: return new Vector2(-size.x, 0f);
+            case PopupManager.Direction.Right: return new Vector2(size.x, 0f);
+            case PopupManager.Direction.Up: return new Vector2(0f, size.y);
+            case PopupManager.Direction.Down: return new Vector2(0f, -size.y);
+            default: return Vector2.zero;
+        }
     }
 
     public void Open(Action onOpened = null)
     {
-        throw new NotImplementedException();
+        if (!m_fsm.IsCurrent(m_stateClosed))
+        {
+            return;
+        }
+        m_onOpened = onOpened;
+        m_pendingClose = null;
+        SingletonMonoBehaviour<PopupManager>.Instance.OpenPopup(this);
+        GoTo(m_stateOpening);
+        UpdateView();
     }
 
     public void Close()
@@ -49,22 +87,44 @@ public class PopupBase : MonoBehaviour
 
     public void Close(Action onClosed, bool hideOverlay)
     {
-        throw new NotImplementedException();
+        if (m_fsm.IsCurrent(m_stateOpening))
+        {
+            m_pendingClose = () => Close(onClosed, hideOverlay);
+        }
+        else if (m_fsm.IsCurrent(m_stateOpened))
+        {
+            m_onClosed = onClosed;
+            GoTo(m_stateClosing);
+            SingletonMonoBehaviour<PopupManager>.Instance.ClosePopup(this, hideOverlay);
+        }
     }
 
     public bool IsOpened()
     {
-        throw new NotImplementedException();
+        return !m_fsm.IsCurrent(m_stateClosed);
     }
 
     public void OnOpened()
     {
-        throw new NotImplementedException();
+        GoTo(m_stateOpened);
+        Fire(ref m_onOpened);
+        Fire(ref m_pendingClose);
     }
 
     public void OnClosed()
     {
-        throw new NotImplementedException();
+        GoTo(m_stateClosed);
+        Fire(ref m_onClosed);
+    }
+
+    private static void Fire(ref Action action)
+    {
+        Action a = action;
+        action = null;
+        if (a != null)
+        {
+            a();
+        }
     }
 
     public virtual void OnBackButtonPress()
@@ -74,10 +134,36 @@ public class PopupBase : MonoBehaviour
 
     protected virtual void Awake()
     {
+        m_originalPosition = transform.localPosition;
+        m_stateClosed = AddState("Closed", s => { }, s => { });
+        m_stateOpening = AddState("Opening", OnEnterOpening, OnExitOpening);
+        m_stateOpened = AddState("Opened", OnEnterOpened, OnExitOpened);
+        m_stateClosing = AddState("Closing", OnEnterClosing, s =>
+        {
+            OnExitClosing(s);
+            Fire(ref m_onExitClosing);
+        });
+        m_fsm.Start(m_stateClosed, gameObject);
+        m_stateClosed.onEnter = OnEnterClosed;
+        m_nextState = m_stateClosed;
+    }
+
+    private FSM.State AddState(string name, Action<FSM.State> onEnter, Action<FSM.State> onExit)
+    {
+        FSM.State state = new FSM.State { name = name, fsm = m_fsm, onEnter = onEnter, onExit = onExit };
+        m_fsm.AnyState.AddTransition(new FSM.Transition { to = state, condition = (from, to) => to == m_nextState && from != to });
+        return state;
+    }
+
+    private void GoTo(FSM.State state)
+    {
+        m_nextState = state;
+        m_fsm.Update();
     }
 
     protected virtual void Update()
     {
+        m_fsm.Update();
     }
 
     protected virtual void UpdateView()
@@ -124,17 +210,27 @@ public class PopupBase : MonoBehaviour
 
     protected void HandleGenericError(string error)
     {
-        throw new NotImplementedException();
+        PopupGenericError popup = SingletonMonoBehaviour<PopupManager>.Instance.GetPopup<PopupGenericError>();
+        popup.UpdateModel(PopupGenericError.Mode.OtherError, error);
+        popup.Open();
     }
 
     protected void ShowButton(Button button)
     {
-        throw new NotImplementedException();
+        PopupManager manager = SingletonMonoBehaviour<PopupManager>.Instance;
+        float half = manager.ButtonShowDuration * 0.5f;
+        LeanTween.cancel(button.gameObject);
+        button.transform.localScale = Vector3.zero;
+        LeanTween.scale(button.gameObject, Vector3.one * manager.ButtonMaxScale, half).setUseEstimatedTime(true).setOnComplete(() =>
+        {
+            LeanTween.scale(button.gameObject, Vector3.one, half).setUseEstimatedTime(true);
+        });
     }
 
     protected void HideButtonImmediate(Button button)
     {
-        throw new NotImplementedException();
+        LeanTween.cancel(button.gameObject);
+        button.transform.localScale = Vector3.zero;
     }
 
     protected void ButtonClickSound()

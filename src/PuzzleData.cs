@@ -41,6 +41,13 @@ public class PuzzleData : SingletonMonoBehaviour<PuzzleData>
     public GameObject psMirrorBreak;
     public GameObject chainScore;
 
+    [SerializeField]
+    private GameObject[] m_itemPrefabs;
+    [SerializeField]
+    private GameObject m_gridCellPrefab;
+    [SerializeField]
+    private Texture2D[] m_backgroundTextures;
+
     public GameObject m_simpleItemPrefab;
     public GameObject m_goldenNailItemPrefab;
     public GameObject m_tutorialDiamondsPrefab;
@@ -57,26 +64,26 @@ public class PuzzleData : SingletonMonoBehaviour<PuzzleData>
 
     public GameObject GetItemPrefab(string dataKey)
     {
-        throw new NotImplementedException();
+        return Array.Find(m_itemPrefabs, x => x.GetComponent<BaseItem>().GetDataKey() == dataKey);
     }
 
     public GameObject GetGridCellPrefab()
     {
-        throw new NotImplementedException();
+        return m_gridCellPrefab;
     }
 
     public Texture2D GetCurrentBackgroundTexture(bool flag)
     {
-        throw new NotImplementedException();
+        return GetBackgroundTexture(GameManager.Instance.GetCurrentEpisodeIndex(), flag);
     }
 
     public Texture2D GetBackgroundTexture(int index, bool flag = false)
     {
-        throw new NotImplementedException();
+        return m_backgroundTextures[Mathf.Clamp(index, 0, m_backgroundTextures.Length - 1)];
     }
 
     public string GetEpisodePostcardName(int episodeIndex)
     {
-        throw new NotImplementedException();
+        return GetBackgroundTexture(episodeIndex).name;
     }
 }

@@ -30,6 +30,18 @@ public static class Hatch
         ServiceLeaderboard = new ServiceLeaderboard(NewHandle(), true);
     }
 
+    // Plain sign-in (GameClient calls it on start): the identity signs in at once and LoggedIn fires.
+    public static void Login()
+    {
+        ServiceIdentity.Login(() =>
+        {
+            if (LoggedIn != null)
+            {
+                LoggedIn();
+            }
+        });
+    }
+
     public static void InitServiceNotifications(string gcmToken)
     {
         ServiceNotifications = new ServiceNotifications(NewHandle(), true);

@@ -1,5 +1,5 @@
 // Stand-in for the cloud SDK's ads, app tracking (Adjust), analytics and age-gate dialog: they show,
-// send and track nothing.
+// send and track nothing; the age dialog waits for Answer(age).
 using System;
 using System.Collections.Generic;
 
@@ -49,14 +49,25 @@ namespace Ralriro
         public static void Log(string eventName, StringDict parameters) { }
     }
 
-    // The SDK's native age/gender dialog (COPPA check).
+    // The SDK's native age/gender dialog (COPPA check): stays open until the player (host or test) answers.
     public class AgeGenderQuery
     {
+        private Action<int, string, string> m_onAnswered;
+
+        public static AgeGenderQuery Open { get; private set; }
+
         public AgeGenderQuery(bool askGender, string title) { }
 
         public void Show(Action<int, string, string> onAnswered, Action onCancelled)
         {
-            throw new NotImplementedException();
+            m_onAnswered = onAnswered;
+            Open = this;
+        }
+
+        public void Answer(int age)
+        {
+            Open = null;
+            m_onAnswered(age, DateTime.Today.AddYears(-age).ToString("yyyy-MM-dd"), "");
         }
     }
 }

@@ -6,7 +6,7 @@ namespace Ralriro
 {
     public class Leaderboard : NativeObject
     {
-        public enum ErrorCode { ErrorUnknown, ErrorNetwork, ErrorInvalidArgument }
+        public enum ErrorCode { ErrorUnknown, ErrorNetwork, ErrorNotFound }
 
         public class Score
         {
@@ -31,36 +31,80 @@ namespace Ralriro
             public Score GetScore() { return m_score; }
         }
 
+        // Submitted points by leaderboard name and account, shared by every service object as the cloud's are.
+        private static readonly Dictionary<string, Dictionary<string, long>> s_boards = new Dictionary<string, Dictionary<string, long>>();
+
         public Leaderboard(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
 
         public void SubmitScore(Score score, Action onSubmitted, Action<ErrorCode> onError)
         {
-            throw new NotImplementedException();
+            SubmitScores(new LeaderboardScores { score }, onSubmitted, onError);
         }
 
         public void SubmitScores(LeaderboardScores scores, Action onSubmitted, Action<ErrorCode> onError)
         {
-            throw new NotImplementedException();
+            foreach (Score score in scores)
+            {
+                if (!s_boards.ContainsKey(score.m_leaderboardName))
+                {
+                    s_boards[score.m_leaderboardName] = new Dictionary<string, long>();
+                }
+                s_boards[score.m_leaderboardName][Identity.AccountId] = score.m_points;
+            }
+            onSubmitted();
         }
 
         public void FetchScore(string leaderboardName, Action<Result> onFetched, Action<ErrorCode> onError)
         {
-            throw new NotImplementedException();
+            Result result = Ranked(leaderboardName).Find(r => r.m_score.m_accountId == Identity.AccountId);
+            if (result == null)
+            {
+                onError(ErrorCode.ErrorNotFound);
+                return;
+            }
+            onFetched(result);
         }
 
+        // An empty list asks for every account.
         public void FetchScores(StringList accountIdsOrAll, string leaderboardName, Action<LeaderboardResults> onFetched, Action<ErrorCode> onError)
         {
-            throw new NotImplementedException();
+            LeaderboardResults results = Ranked(leaderboardName);
+            if (accountIdsOrAll.Count > 0)
+            {
+                results.RemoveAll(r => !accountIdsOrAll.Contains(r.m_score.m_accountId));
+            }
+            onFetched(results);
         }
 
         public void FetchTopScores(string leaderboardName, int count, Action<LeaderboardResults> onFetched, Action<ErrorCode> onError)
         {
-            throw new NotImplementedException();
+            Matchmake(leaderboardName, 0, count - 1, onFetched, onError);
         }
 
+        // The results ranked first..last (0 is the best).
         public void Matchmake(string leaderboardName, int first, int last, Action<LeaderboardResults> onFetched, Action<ErrorCode> onError)
         {
-            throw new NotImplementedException();
+            LeaderboardResults results = Ranked(leaderboardName);
+            int from = Math.Min(Math.Max(first, 0), results.Count);
+            LeaderboardResults range = new LeaderboardResults();
+            range.AddRange(results.GetRange(from, Math.Max(0, Math.Min(last + 1, results.Count) - from)));
+            onFetched(range);
+        }
+
+        private static LeaderboardResults Ranked(string leaderboardName)
+        {
+            LeaderboardResults results = new LeaderboardResults();
+            Dictionary<string, long> board;
+            if (s_boards.TryGetValue(leaderboardName, out board))
+            {
+                foreach (KeyValuePair<string, long> entry in board)
+                {
+                    Score score = new Score(leaderboardName) { m_accountId = entry.Key, m_points = entry.Value };
+                    results.Add(new Result(score));
+                }
+            }
+            results.Sort((a, b) => b.m_score.m_points.CompareTo(a.m_score.m_points));
+            return results;
         }
     }
 

@@ -17,6 +17,13 @@ public static class Util
         return r;
     }
 
+    // Back to the top left corner, at the start of each frame's drawing.
+    public static void Begin()
+    {
+        s_x = 0;
+        s_row = 0;
+    }
+
     public static void NextRow()
     {
         s_x = 0;

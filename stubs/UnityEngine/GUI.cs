@@ -41,9 +41,9 @@ namespace UnityEngine
         }
 
         public static void Label(Rect r, string text, GUIStyle style) { Label(r, text); }
-        public static bool Button(Rect r, string text) => TakePress(text);
-        public static bool Button(Rect r, string text, GUIStyle style) => TakePress(text);
-        public static string TextField(Rect r, string text) => text;
-        public static string TextField(Rect r, string text, GUIStyle style) => text;
+        public static bool Button(Rect r, string text) { Label(r, "[" + text + "]"); return TakePress(text); }
+        public static bool Button(Rect r, string text, GUIStyle style) => Button(r, text);
+        public static string TextField(Rect r, string text) { Label(r, text); return text; }
+        public static string TextField(Rect r, string text, GUIStyle style) => TextField(r, text);
     }
 }
