@@ -17,6 +17,13 @@ public static class HostScreen
         {
             s.AppendLine("popup " + popup.GetType().Name + ": " + Texts(popup.gameObject));
         }
+        foreach (OverlayBase overlay in Live<OverlayBase>())
+        {
+            LoadingScreen loading = overlay.GetComponent<LoadingScreen>();
+            string shown = loading != null && loading.transform.childCount > 0 ? string.Join(", ", loading.transform.GetChild(0).Cast<Transform>()
+                .Where(t => t.gameObject.activeSelf).Select(t => t.name)) + " " : "";
+            s.AppendLine("overlay " + overlay.name + ": " + shown + Texts(overlay.gameObject));
+        }
         HudTop hud = Live<HudTop>().FirstOrDefault();
         if (hud != null)
         {
