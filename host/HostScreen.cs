@@ -29,9 +29,24 @@ public static class HostScreen
         {
             s.AppendLine("hud: " + Texts(hud.gameObject));
         }
+        StarTrackManager track = Live<StarTrackManager>().FirstOrDefault();
+        if (track != null && track.IsStartrackOpen())
+        {
+            s.AppendLine("star track: " + string.Join(" | ", track.GetComponentsInChildren<StarTrackItem>()
+                .OrderByDescending(i => i.transform.localPosition.y).Select(i => i.name + " " + Texts(i.gameObject))));
+        }
+        foreach (MonoBehaviour panel in Live<DebugPanel>().Concat<MonoBehaviour>(Live<DebugNetworkPanel>()))
+        {
+            s.AppendLine(panel.GetType().Name + ": " + Texts(panel.gameObject).Replace("\n", "; "));
+        }
         if (LevelManager.Instance != null)
         {
             DescribeLevel(s, LevelManager.Instance);
+        }
+        MapManager map = Live<MapManager>().FirstOrDefault();
+        if (map != null)
+        {
+            DescribeMap(s, map);
         }
         foreach (string line in GUI.drawnLabels)
         {
@@ -63,6 +78,47 @@ public static class HostScreen
             s.AppendLine();
         }
         s.AppendLine("queue: " + string.Join(" ", level.TurnQueue.Items.Where(i => i != null).Select(Item)));
+        s.AppendLine("boosters: " + string.Join(", ", Live<BoosterBase>().Select(b => b.BoosterId + " " + Inventory.Instance.GetBoostersCount(b.BoosterId)))
+            + (Live<GoldenHammerHint>().Any(h => h.IsVisble) ? "; hammer hint shown" : "")
+            + (Live<GridHighlight>().Any(h => h.transform.GetChild(0).gameObject.activeSelf) ? "; hammer aiming" : ""));
+    }
+
+    // Each level button: number, locked/active/done, lit stars (and hero stars), challenge icon and theme texture;
+    // then who stands at which level.
+    static void DescribeMap(StringBuilder s, MapManager map)
+    {
+        foreach (SelectableLevel level in map.SelectableLevels)
+        {
+            string state = ((FSM)SceneBuilder.Get(level, "m_fsm")).CurrentStateName;
+            bool done = (int)SceneBuilder.Get(level, "m_levelIndex") < GameProgress.Instance.LastLevelIndex;
+            s.Append("map level " + ((SpriteFontText)SceneBuilder.Get(level, "m_levelNumberLocked")).Text + ": ");
+            s.Append(state == "LevelInactive" ? "locked" : done ? "done" : "active");
+            s.Append(", stars " + Lit(level, "m_stars"));
+            if (((GameObject)SceneBuilder.Get(level, "m_extraStarsContainer")).activeSelf)
+            {
+                s.Append(", hero stars " + Lit(level, "m_extraStars"));
+            }
+            Renderer icon = ((Component)SceneBuilder.Get(level, "m_challengeIcon")).GetComponent<Renderer>();
+            Renderer theme = ((Component)SceneBuilder.Get(level, "m_mapLevelBaseElement")).GetComponent<Renderer>();
+            Texture texture = theme.sharedMaterial.GetTexture("_MainTex");
+            s.AppendLine(", " + (icon.sharedMaterial != null ? icon.sharedMaterial.name : "no icon") + (texture != null ? ", " + texture.name : ""));
+        }
+        s.Append("map avatar: level " + LevelAt(map, AvatarManager.Instance.AvatarPlayer.transform.position));
+        foreach (NewAvatarFriend friend in Live<NewAvatarFriend>())
+        {
+            s.Append("; " + (friend.SocialFriend != null ? friend.SocialFriend.Name : "friend") + " at level " + LevelAt(map, friend.transform.position));
+        }
+        s.AppendLine();
+    }
+
+    static int Lit(SelectableLevel level, string field)
+    {
+        return ((System.Collections.Generic.List<MapStar>)SceneBuilder.Get(level, field)).Count(star => star.GetComponent<Renderer>().sharedMaterial.name == "StarFull");
+    }
+
+    static int LevelAt(MapManager map, Vector3 position)
+    {
+        return map.SelectableLevels.OrderBy(l => Mathf.Abs(l.transform.position.z - position.z)).First().transform.GetSiblingIndex() + 1;
     }
 
     // A linkable item as c<colour>s<symbol> ("-" for none); other items by kind (and colour).

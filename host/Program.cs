@@ -51,6 +51,10 @@ public static class Program
             {
                 Console.WriteLine("error: " + (e.InnerException ?? e).Message);
             }
+            if (Application.isQuitting)
+            {
+                return 0;
+            }
         }
         return 0;
     }

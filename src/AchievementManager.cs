@@ -1,24 +1,53 @@
 using System;
+using UnityEngine;
 
 public class AchievementManager : SingletonMonoBehaviour<AchievementManager, SingletonPolicyDontDestroy>
 {
+    private bool m_signedIn = false;
+
+    private void Start()
+    {
+        SignIn(null);
+    }
+
+    private void Update()
+    {
+        if (m_signedIn && !Social.localUser.authenticated)
+        {
+            m_signedIn = false;
+            EventManager.SendSimpleEvent(Events.AchievementServiceDisconnected);
+        }
+    }
+
+    private void SignIn(Action onSignedIn)
+    {
+        Social.localUser.Authenticate(success =>
+        {
+            m_signedIn = success;
+            if (success && onSignedIn != null)
+            {
+                onSignedIn();
+            }
+        });
+    }
+
     public void ShowAchievementUI()
     {
-        throw new NotImplementedException();
+        SignIn(Social.ShowAchievementsUI);
     }
 
     public void ShowLeaderboardUI()
     {
-        throw new NotImplementedException();
+        SignIn(Social.ShowLeaderboardUI);
     }
 
     public void ReportUnlocked(string achievementId)
     {
-        throw new NotImplementedException();
+        Social.ReportProgress(achievementId, 100.0, success => { });
     }
 
     public void ResetAchievements()
     {
-        throw new NotImplementedException();
+        Social.ResetAllAchievements(success => Debug.Log("Achievements reset: " + success));
     }
 }

@@ -1,5 +1,7 @@
 using System;
+using Ralriro;
 
+// Rewarded videos of the ads SDK (Hatch.ServiceAds).
 public class AdsManager : SingletonMonoBehaviour<AdsManager, SingletonPolicyDontDestroy>
 {
     public enum Result
@@ -13,16 +15,25 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager, SingletonPolicyDont
 
     public bool IsVideoRewardReady(string placement)
     {
-        throw new NotImplementedException();
+        return Hatch.ServiceAds.IsVideoReady(placement);
     }
 
+    // rewarded: only a confirmed reward counts as watched.
     public void ShowVideoAd(string placement, Action<Result> onResult, bool rewarded)
     {
-        throw new NotImplementedException();
+        Hatch.ServiceAds.ShowVideo(placement, (Ads.RewardResult result) =>
+        {
+            onResult(result == Ads.RewardResult.RewardConfirmed || (!rewarded && result != Ads.RewardResult.RewardFailed) ? Result.Success : Result.Fail);
+        });
     }
 
+    // The SDK's news gives way to the popup that opens.
     public void HideNews()
     {
-        throw new NotImplementedException();
+        PopupCytavikNews news = SingletonMonoBehaviour<PopupManager>.Instance.GetPopup<PopupCytavikNews>();
+        if (news.IsOpened())
+        {
+            news.Close();
+        }
     }
 }

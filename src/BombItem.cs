@@ -345,6 +345,7 @@ public class BombItem : BaseItem
 
     public void SetMaxTime(int maxTime)
     {
-        m_maxTime = maxTime;
+        m_timer = m_maxTime = maxTime;
+        m_timerText.Text = m_timer.ToString();
     }
 }

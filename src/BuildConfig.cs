@@ -3,7 +3,7 @@ using System;
 public static class BuildConfig
 {
     public static readonly string BuildVersion = "1.0.0";
-    public static readonly bool IsTwitterEnabled = false;
+    public static readonly bool IsTwitterEnabled = true;
 
     public static string BuildType
     {

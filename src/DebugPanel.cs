@@ -699,7 +699,7 @@ public class DebugPanel : MonoBehaviour
 
 	public void Map()
 	{
-		Application.LoadLevel("Map");
+		Application.LoadLevel(GameManager.MAP_SCENE_NAME);
 	}
 
 	public void SetTurnsLeftToOne()

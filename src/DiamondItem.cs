@@ -117,7 +117,7 @@ public class DiamondItem : BaseItem
     public override Dictionary<string, object> GetData()
     {
         Dictionary<string, object> data = new Dictionary<string, object>();
-        data.Add("Type", m_type);
+        data.Add("Type", m_type.ToString());
 
         return data;
     }

@@ -111,6 +111,6 @@ public class FullHandMovePanel : MonoBehaviour
         m_spark.enabled = false;
         Vector3 targetPos = LevelCameras.WorldFromHudToMainPoint(m_spark.transform.position);
         targetPos.z = -3.0f; // Local grid z position
-        SmartMoveMark.GenerateDiamondAnimations(1, isSmall ? m_smallFlyingSparkPrefab : m_flyingSparkPrefab, targetPos, isSmall ? DiamondType.YellowMirror : DiamondType.White);
+        SmartMoveMark.GenerateDiamondAnimations(1, isSmall ? m_smallFlyingSparkPrefab : m_flyingSparkPrefab, targetPos, isSmall ? DiamondType.SmallFullHand : DiamondType.White);
     }
 }

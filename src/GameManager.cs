@@ -313,6 +313,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
     public void HandleLevelFailed()
     {
+        SingletonMonoBehaviour<Inventory>.Instance.SpendLives(1);
         GameAnalytics.InventoryUse(GameConfig.ItemTypes.Hearts.ToString(), 1, LevelManager.Instance.IsLevelAbandoned ? "level_abandoned" : "level_failed");
 
         GameAnalytics.LevelEnd(false);

@@ -121,7 +121,7 @@ public class GoldenHammerHint : MonoBehaviour
 		if (m_isVisible)
 		{
 			//выбирается по Id верхнего молотка(всегда), активация молотка
-			LevelManager.Instance.UseBooster(m_boosterId, false);
+			LevelManager.Instance.UseBooster(m_boosterId, true);
 			//скрытие анимации, статус использован
 			SetVisible(false);
 			m_lastShownTurnIndex = 0;

@@ -62,6 +62,9 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
     private FSM.State m_stateLevelComplete;
     private FSM.State m_stateLevelFailed;
     private FSM.State m_nextState;
+    private FSM.State m_stateBooster;
+    private bool m_isBoosterMove;
+    private bool m_isRefilled;
 
     private List<MonoBehaviour> m_waitList = new List<MonoBehaviour>();
     private List<List<LinkableItem>> m_groups;
@@ -163,6 +166,10 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
                 part.SetData(data);
             }
         }
+        ClearAllMirrors = levelData.m_type == LevelData.LevelType.Mirror;
+        TargetMirrorsCount = m_grid.GetComponentsInChildren<MirrorItem>().Length;
+        TargetTreasureboxesCount = levelData.m_type == LevelData.LevelType.Treasurebox ? m_grid.GetComponentsInChildren<TreasureboxItem>().Length : 0;
+        TargetBroochesCount = levelData.m_type == LevelData.LevelType.Brooch ? m_smallGrid.GetComponentsInChildren<BroochItem>().Length : 0;
     }
 
     private void ResetLevel()
@@ -186,6 +193,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
         m_stateTurnEnd = AddState("TurnEnd", EnterTurnEnd, UpdateTurnEnd);
         m_stateLevelComplete = AddState("LevelComplete", EnterLevelComplete, null);
         m_stateLevelFailed = AddState("LevelFailed", EnterLevelFailed, null);
+        m_stateBooster = AddState("Booster", null, s => WhenSettled(m_stateFallItems));
         return m_stateLevelStart;
     }
 
@@ -250,11 +258,14 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
         EventManager.SendSimpleEvent(Events.LevelDataLoaded);
         EventManager.SendSimpleEvent(Events.ShowChallengeIcon);
         GoTo(m_statePlayerMove);
+        OfferDiscountedBooster();
     }
 
     private void EnterPlayerMove(FSM.State state)
     {
         ComboIndex = 0;
+        m_isBoosterMove = false;
+        m_isRefilled = false;
         if (m_turnQueue.Items.Count > 0)
         {
             m_turnQueue.Items[0].ProcessEvent(Events.FirstItemInQueue);
@@ -324,6 +335,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
             first.SetCell(m_grid[column, row]);
             first.GetComponent<ItemStateParams>().TurnIndex = TurnIndex;
             first.ProcessEvent(Events.ItemDropped);
+            EventManager.SendSimpleEvent(Events.BombTick);
             m_droppedItem = first;
             GoTo(m_stateLinkItems);
         }
@@ -339,12 +351,20 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
         }
     }
 
+    // Once a turn, when the board is still, the hatcheries refill it.
+    private bool Refill()
+    {
+        bool isRefilled = !m_isRefilled && GetComponent<LevelRefill>().Refill();
+        m_isRefilled = true;
+        return isRefilled;
+    }
+
     private void UpdateLinkItems(FSM.State state)
     {
         if (IsSettled())
         {
             m_groups = m_grid.GetLinkedGroups();
-            GoTo(m_groups.Count > 0 ? m_stateBurnItems : m_stateTurnEnd);
+            GoTo(m_groups.Count > 0 ? m_stateBurnItems : (m_isBoosterMove ? m_statePlayerMove : (Refill() ? m_stateLinkItems : m_stateTurnEnd)));
         }
     }
 
@@ -412,7 +432,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
         {
             canDrop |= m_grid.GetTopOpenRow(column) >= 0;
         }
-        if ((MaxTurnsCount > 0 && TurnsLeft <= 0) || !canDrop)
+        if ((MaxTurnsCount > 0 && TurnsLeft <= 0) || !canDrop || LevelChallenge.AreCompleted(gameObject, false))
         {
             EndLevel();
         }
@@ -424,7 +444,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
 
     private void EndLevel()
     {
-        GoTo(Score >= StarLimitBronze ? m_stateLevelComplete : m_stateLevelFailed);
+        GoTo(Score >= StarLimitBronze && LevelChallenge.AreCompleted(gameObject, true) ? m_stateLevelComplete : m_stateLevelFailed);
     }
 
     private void EnterLevelComplete(FSM.State state)
@@ -498,6 +518,12 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
     public void RemoveFromWaitList(MonoBehaviour waiter)
     {
         m_waitList.Remove(waiter);
+        if (waiter is BoosterBase && m_fsm.IsCurrent(m_statePlayerMove))
+        {
+            // The booster changed the board: it settles and links without taking a turn.
+            m_isBoosterMove = true;
+            GoTo(m_stateBooster);
+        }
         if (waiter is SimpleItem && TimeLimit >= 0f)
         {
             TimeLeft += m_timeBonus;
@@ -551,9 +577,49 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
         return null;
     }
 
+    // A cancelable use is paid from the inventory: with none left the player may buy one, then it is used.
     public void UseBooster(PuzzleData.BoosterId id, bool isCancelable)
     {
-        throw new NotImplementedException();
+        if (isCancelable && Inventory.Instance.GetBoostersCount(id) <= 0)
+        {
+            PopupBuyBooster popup = PopupManager.Instance.GetPopup<PopupBuyBooster>();
+            popup.UpdateModel(id, () => UseBooster(id, true));
+            popup.Open();
+            return;
+        }
+        BoosterBase booster = GetBoosterInChildren(id);
+        booster.IsCancelable = isCancelable;
+        booster.UseBooster();
+    }
+
+    // After failed tries of this level a discounted booster may be offered.
+    private void OfferDiscountedBooster()
+    {
+        int discountIndex = GameManager.Instance.GetBoosterDiscountIndex();
+        PopupExtraBoosterOrTurns popup = PopupManager.Instance.GetPopup<PopupExtraBoosterOrTurns>();
+        if (discountIndex > 0 && UnityEngine.Random.value < GameConfig.Instance.DiscountBoosterProbabilityByDiscountLevelIndex(discountIndex) && popup.UpdateModel(discountIndex))
+        {
+            popup.Open();
+        }
+    }
+
+    // The level as a turn begins (score, turns, board and queue), for the undo booster.
+    public Dictionary<string, object> SaveTurn()
+    {
+        return new Dictionary<string, object> { { "Score", Score }, { "TurnIndex", TurnIndex }, { "TurnsLeft", TurnsLeft },
+            { "Grid", m_grid.GetData() }, { "SmallGrid", m_smallGrid.GetData() }, { "TurnQueue", m_turnQueue.GetData() } };
+    }
+
+    public void RestoreTurn(Dictionary<string, object> turn)
+    {
+        m_grid.SetData((Dictionary<string, object>)turn["Grid"]);
+        m_smallGrid.SetData((Dictionary<string, object>)turn["SmallGrid"]);
+        m_turnQueue.SetData((Dictionary<string, object>)turn["TurnQueue"]);
+        Score = (int)turn["Score"];
+        TurnIndex = (int)turn["TurnIndex"];
+        TurnsLeft = (int)turn["TurnsLeft"];
+        EventManager.SendSimpleEvent(Events.StarbarScoreUpdated);
+        GoTo(m_statePlayerMove);
     }
 
     public PuzzleData.BoosterId GetLevelBoosterId()

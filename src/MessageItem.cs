@@ -51,9 +51,9 @@ public class MessageItem : MonoBehaviour
 
                 AchievementManager.Instance.ReportUnlocked("sendlife");
 
-                if (MailboxManager.Instance.GetSentMessageByReceiverIdAndType(m_message.receiverId,
+                if (MailboxManager.Instance.GetSentMessageByReceiverIdAndType(m_message.senderId,
                         "SEND_HEART") == null
-                    && MailboxManager.Instance.GetInboxMessageBySenderId(m_message.receiverId,
+                    && MailboxManager.Instance.GetInboxMessageBySenderId(m_message.senderId,
                         "REQUEST_HEART") == null)
                 {
                     m_fsm.ProcessEvent(Events.MessageItemGoToGiftBack);

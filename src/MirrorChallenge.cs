@@ -1,6 +1,37 @@
 using UnityEngine;
 
-public class MirrorChallenge : MonoBehaviour
+// "Break all the mirrors": counts the broken mirrors. An item that comes to rest on a mirror breaks it when their
+// colours match or the mirror is universal (MirrorItem.Break).
+public class MirrorChallenge : LevelChallenge
 {
-    public bool IsCompleted { get; private set; }
+    protected override int Target
+    {
+        get { return LevelManager.Instance.ClearAllMirrors ? LevelManager.Instance.TargetMirrorsCount : 0; }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        EventManager.Connect(Events.MirrorCollected, Collected);
+    }
+
+    protected override void OnDestroy()
+    {
+        EventManager.Disconnect(Events.MirrorCollected, Collected);
+        base.OnDestroy();
+    }
+
+    private void Update()
+    {
+        LevelGrid grid = LevelManager.Instance.Grid;
+        for (int i = 0; i < grid.Count; i++)
+        {
+            MirrorItem mirror = grid[i].GetCellItem<MirrorItem>();
+            LinkableItem item = mirror != null ? grid[i].GetCellItem<LinkableItem>() : null;
+            if (item != null && mirror.IsIdle() && item.IsIdle())
+            {
+                mirror.Break(item);
+            }
+        }
+    }
 }

@@ -198,14 +198,57 @@ public class PopupBase : MonoBehaviour
     {
     }
 
+    // Spends coins on an item through the server; its answer sets the wallet. A buy answered after the popup
+    // was closed is cancelled, and the item is given only if the server keeps the buy.
     protected void Buy(int price, string itemProductId, int discountLevelIndex, Action onNotEnoughCoins, Action onSuccess, Action<string> onError)
     {
-        throw new NotImplementedException();
+        if (SingletonMonoBehaviour<Inventory>.Instance.HardCoinsCount < price)
+        {
+            onNotEnoughCoins();
+            return;
+        }
+        PopupManager manager = SingletonMonoBehaviour<PopupManager>.Instance;
+        string uuid = Guid.NewGuid().ToString();
+        manager.ShowProcessingPurchaseOverlay();
+        GameClient.Instance.BuyItem(itemProductId, uuid, discountLevelIndex, (err, status) =>
+        {
+            manager.HideProcessingPurchaseOverlay();
+            if (err != GameRequestError.Ok)
+            {
+                if (status != null && status.errorMessage == "NOT_ENOUGH_COINS")
+                {
+                    onNotEnoughCoins();
+                }
+                else
+                {
+                    onError(err.ToString());
+                }
+            }
+            else if (m_fsm.IsCurrent(m_stateOpened))
+            {
+                onSuccess();
+            }
+            else
+            {
+                GameClient.Instance.CancelBuyItem(uuid, (cancelErr, cancelStatus) =>
+                {
+                    if (cancelErr != GameRequestError.Ok)
+                    {
+                        onSuccess();
+                    }
+                });
+            }
+        });
     }
 
+    // Shows over this popup what is missing with a coin offer; then runs when that offer or the shop is done.
     protected void HandleNotEnoughCoins(int price, Action then)
     {
-        throw new NotImplementedException();
+        int missing = price - SingletonMonoBehaviour<Inventory>.Instance.HardCoinsCount;
+        PaymentService.Product product = GameConfig.Instance.OfferMostPopularInNotEnoughCoins ? PopupUtils.GetMostPopularProduct() : PopupUtils.GetMinimumProductByMissingCoins(missing);
+        PopupNotEnoughCoins popup = SingletonMonoBehaviour<PopupManager>.Instance.GetPopup<PopupNotEnoughCoins>();
+        popup.UpdateModel(missing, product, then);
+        popup.Open();
     }
 
     protected void HandleGenericError(string error)

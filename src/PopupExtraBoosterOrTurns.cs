@@ -104,6 +104,7 @@ public class PopupExtraBoosterOrTurns : PopupBase
 				// onNotEnoughCoins
 				HandleNotEnoughCoins(m_price, () =>
 				{
+					SingletonMonoBehaviour<PopupManager>.Instance.GetPopup<PopupBuyBooster>().UpdateModel(m_boosterId);
 					SingletonMonoBehaviour<PopupManager>.Instance.GetPopup<PopupBuyBooster>().Open();
 				});
 			},

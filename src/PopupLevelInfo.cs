@@ -129,6 +129,7 @@ public class PopupLevelInfo : PopupBase
 		base.OnEnterClosing(state);
 
 		SingletonMonoBehaviour<PopupManager>.Instance.GetPopup<PopupLeaderboard>().Close();
+		SingletonMonoBehaviour<PopupManager>.Instance.GetPopup<PopupCharacterChallenge>().Close();
     }
 
     private void ShowButtons()

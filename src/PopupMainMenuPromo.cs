@@ -13,6 +13,12 @@ public class PopupMainMenuPromo : PopupBase
 
     private bool m_isDataReady;
 
+    protected override void Awake()
+    {
+        base.Awake();
+        ServiceAds.SetRenderableReadyHandler(OnRenderableReadyData);
+    }
+
     public bool ShowAd()
     {
         var result = false;

@@ -265,6 +265,7 @@ public class PopupRankReward : PopupBase
 			for (int i = 0;i < m_rankInfo.rewards.Count;i++) {
 				if (m_rankInfo.rewards[i].itemType == GameConfig.ItemTypes.ExtraLife) {
 					lifesCount++;
+					GameManager.Instance.ProsessGiveItem(m_rankInfo.rewards[i].itemType, m_rankInfo.rewards[i].count, false);
 				}
 				else {
 					GameManager.Instance.ProsessGiveItem(m_rankInfo.rewards[i].itemType, m_rankInfo.rewards[i].count, false);
@@ -284,6 +285,7 @@ public class PopupRankReward : PopupBase
 			}
 		}
 		else if (m_isConnected && m_rankInfo.coins > 0) {
+			Inventory.Instance.HardCoinsCount += m_rankInfo.coins;
 			ClaimRewardInternalCoins();
 		}
 		else {
@@ -299,6 +301,6 @@ public class PopupRankReward : PopupBase
 
     public override void OnBackButtonPress()
     {
-        ClaimReward();
+        if (m_buttonClaim.GetComponent<Button>().interactable) ClaimReward();
     }
 }

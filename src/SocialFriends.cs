@@ -1,45 +1,106 @@
-using System;
 using System.Collections.Generic;
+using System.Net.NetworkInformation;
+using UnityEngine;
 
 public class SocialFriends : SingletonMonoBehaviour<SocialFriends, SingletonPolicyDontDestroy>
 {
-    public SocialEnums.Network CurrentSocialNetwork { get; private set; }
+    private const string KeyConnected = "SocialConnected";
+    private const string DummyUserId = "1";
+
+    private SocialFriendsProviderBase m_provider;
+
+    public SocialEnums.Network CurrentSocialNetwork { get; private set; } = SocialEnums.Network.Milenor;
     public SocialEnums.NetworkStatus CurrentSocialNetworkStatus { get; private set; }
     public bool HasDummyFriends { get; set; }
     public bool IsDummyConnected { get; set; }
 
     public List<SocialFriend> AllFriends
     {
-        get { throw new NotImplementedException(); }
+        get { return m_provider != null ? m_provider.Friends : new List<SocialFriend>(); }
     }
 
     public bool IsAvailable
     {
-        get { throw new NotImplementedException(); }
+        get { return CurrentSocialNetworkStatus == SocialEnums.NetworkStatus.Connected; }
     }
 
     public bool IsInternetConnection
     {
-        get { throw new NotImplementedException(); }
+        get { return NetworkInterface.GetIsNetworkAvailable(); }
     }
 
     public string CurrentUserId()
     {
-        throw new NotImplementedException();
+        return CurrentSocialNetwork == SocialEnums.Network.Dummy ? DummyUserId : Hatch.ServiceIdentity.GetUserProfile().GetAccountId();
+    }
+
+    private void Start()
+    {
+        if (PlayerPrefs.GetInt(KeyConnected, 0) == 1)
+        {
+            Login(true);
+        }
+        else
+        {
+            EventManager.SendEvent(new SocialNetworkIsConnected());
+        }
     }
 
     public void Connect()
     {
-        throw new NotImplementedException();
+        Login(false);
     }
 
     public void Disconnect()
     {
-        throw new NotImplementedException();
+        FB.Logout();
+        m_provider = null;
+        CurrentSocialNetworkStatus = SocialEnums.NetworkStatus.Disconnected;
+        PlayerPrefs.SetInt(KeyConnected, 0);
+        EventManager.SendEvent(new SocialNetworkDisconnected { IsSuccess = true });
     }
 
     public void NextNetwork()
     {
-        throw new NotImplementedException();
+        Disconnect();
+        CurrentSocialNetwork = (SocialEnums.Network)(((int)CurrentSocialNetwork + 1) % 3);
+    }
+
+    private void Login(bool restoring)
+    {
+        if (CurrentSocialNetwork == SocialEnums.Network.Dummy)
+        {
+            OnLogin(IsDummyConnected ? null : "dummy not connected", restoring);
+            return;
+        }
+        FB.Login("public_profile,user_friends", result => OnLogin(result.Error, restoring));
+    }
+
+    private void OnLogin(string error, bool restoring)
+    {
+        bool ok = error == null;
+        CurrentSocialNetworkStatus = ok ? SocialEnums.NetworkStatus.Connected : SocialEnums.NetworkStatus.Disconnected;
+        PlayerPrefs.SetInt(KeyConnected, ok ? 1 : 0);
+        if (restoring)
+        {
+            EventManager.SendEvent(new SocialNetworkIsConnected { IsSuccess = ok, Error = error });
+        }
+        else
+        {
+            EventManager.SendEvent(new SocialNetworkConnected { IsSuccess = ok, Error = error });
+        }
+        if (!ok)
+        {
+            return;
+        }
+        if (HasDummyFriends || CurrentSocialNetwork == SocialEnums.Network.Dummy)
+        {
+            m_provider = new SocialFriendsProviderDummy();
+            EventManager.SendEvent(new SocialFriendsRefreshed { IsSuccess = true });
+        }
+        else
+        {
+            m_provider = new SocialFriendsProviderFacebook();
+        }
     }
 }

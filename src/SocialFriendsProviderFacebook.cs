@@ -139,7 +139,7 @@ public class JsonTree
 
 public class SocialFriendsProviderFacebook : SocialFriendsProviderBase
 {
-	public SocialFriendsProviderFacebook() { }
+	public SocialFriendsProviderFacebook() { FB.API("/me/invitable_friends", Facebook.HttpMethod.GET, OnInvitableFriendsCompleted); }
 
 	void OnInvitableFriendsCompleted(FBResult result)
 	{
@@ -157,6 +157,7 @@ public class SocialFriendsProviderFacebook : SocialFriendsProviderBase
 			{
 				Provider = SocialEnums.Network.Facebook,
 				Id = idObject.Get<string>("id"),
+				SocialId = idObject.Get<string>("id"),
 				Name = idObject.Get<string>("name"),
 			};
 

@@ -1,6 +1,8 @@
-using UnityEngine;
-
-public class TreasureboxChallenge : MonoBehaviour
+// "Open all the treasure boxes": counts the opened boxes (TreasureboxItem).
+public class TreasureboxChallenge : LevelChallenge
 {
-    public bool IsCompleted { get; private set; }
+    protected override int Target
+    {
+        get { return LevelManager.Instance.TargetTreasureboxesCount; }
+    }
 }

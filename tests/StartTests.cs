@@ -67,8 +67,7 @@ public class StartTests
     [Fact]
     public void PopupSlidesOpenAndTheBackKeyClosesIt()
     {
-        TestGame.Boot(false);
-        TestGame.RunUntil(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && CurtainHidden);
+        TestGame.ToMap();
         PopupCredits popup = Popups.GetPopup<PopupCredits>();
         FSM fsm = (FSM)SceneBuilder.Get(popup, "m_fsm");
 
@@ -93,8 +92,7 @@ public class StartTests
     [Fact]
     public void CloseWhileOpeningWaitsForTheTweenAndRunsTheExitActionOnce()
     {
-        TestGame.Boot(false);
-        TestGame.RunUntil(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && CurtainHidden);
+        TestGame.ToMap();
         PopupGenericError popup = Popups.GetPopup<PopupGenericError>();
         FSM fsm = (FSM)SceneBuilder.Get(popup, "m_fsm");
         OverlayBase dynamicOverlay = (OverlayBase)SceneBuilder.Get(Popups, "m_dynamicOverlay");

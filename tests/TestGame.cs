@@ -29,6 +29,20 @@ public static class TestGame
         Engine.LoadScene(Scenes.Boot);
     }
 
+    // A later start, on the map once the curtain is gone and what opened on arrival is closed again.
+    public static void ToMap()
+    {
+        Boot(false);
+        RunUntil(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && !PopupManager.Instance.IsCurtainOverlayActive());
+        Engine.Run(2f);
+        foreach (PopupBase popup in UnityEngine.Object.FindObjectsOfType<PopupBase>().Where(p => p.IsOpened()))
+        {
+            popup.Close();
+        }
+        RunUntil(() => !PopupManager.Instance.IsAnyPopupOpen(), 2f);
+        Engine.Run(1f);
+    }
+
     public static T Find<T>() where T : Component
     {
         return Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);

@@ -141,7 +141,9 @@ public static class BootScene
         {
             SceneBuilder.Set(manager, field.Key, field.Value);
         }
+        RewardParts.Build(manager, hudTop);
         DebugPanel debugPanel = SceneBuilder.AutoWire(SceneBuilder.AutoWire(manager).DebugPanel);
+        SettingsParts.WireManagers(manager);
         foreach (string button in new[] { "m_currentNetworkButton", "m_isDummyConnectedButton" })
         {
             SceneBuilder.Add<Text>("Text", ((Component)SceneBuilder.Get(debugPanel, button)).transform);
@@ -194,7 +196,7 @@ public static class BootScene
         RectTransform lives = Counter(hudTop, "m_lifesCounter", 0f);
         Rect("Lives", lives, false, typeof(Text), typeof(LifeCounter));
         SceneBuilder.Set(hudTop, "m_textLifeTimer", Rect("LifeTimer", lives, false, typeof(Text)).GetComponent<Text>());
-        Rect("Coins", Counter(hudTop, "m_coinsCounter", 200f), false, typeof(Text));
+        Rect("Coins", Counter(hudTop, "m_coinsCounter", 200f), false, typeof(Text), typeof(CoinsCounter));
         SceneBuilder.Set(hudTop, "m_starTrack", Rect("StarTrack", hudTop.transform, false, typeof(StarTrackManager)));
         return SceneBuilder.AutoWire(hudTop);
     }
@@ -232,9 +234,18 @@ public static class BootScene
             GameObject prefab = Engine.Prefab(type.Name);
             prefab.AddComponent<RectTransform>();
             PopupBase popup = (PopupBase)prefab.AddComponent(type);
+            if (type == typeof(PopupMessages))
+            {
+                MailboxRows.Wire((PopupMessages)popup);
+            }
             if (type == typeof(PopupLevelInfo))
             {
                 SceneBuilder.Set(popup, "m_stars", Enumerable.Range(1, 3).Select(i => SceneBuilder.Add<Image>("Star" + i, prefab.transform)).ToArray());
+            }
+            if (type == typeof(PopupShop))
+            {
+                ProductButtonBase button = SceneBuilder.AutoWire(Engine.Prefab("ProductButton").AddComponent<ProductButtonBase>());
+                Array.ForEach(new[] { "m_purchaseButtonPrefab", "m_purchaseButtonLargePrefab", "m_purchaseButtonPromoPackPrefab" }, f => SceneBuilder.Set(popup, f, button));
             }
             SceneBuilder.AutoWire(popup);
             foreach (var (popupName, field, component) in s_parts.Where(p => p.Item1 == type.Name))
@@ -242,6 +253,7 @@ public static class BootScene
                 object part = SceneBuilder.Get(popup, field);
                 (part as GameObject ?? ((Component)part).gameObject).AddComponent(component);
             }
+            SettingsParts.WirePopup(popup);
             if (s_curtainPopups.Contains(type.Name))
             {
                 SceneBuilder.Set(popup, "m_overlayType", PopupManager.OverlayType.Curtain);

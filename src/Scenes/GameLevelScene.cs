@@ -16,7 +16,7 @@ public static class GameLevelScene
         TurnQueue queue = SceneBuilder.Add<TurnQueue>("TurnQueue", root);
         queue.transform.position = new Vector3(0.5f, 9.5f, 0f);
         Hatchery hatchery = SceneBuilder.Add<Hatchery>("Hatchery", root);
-        hatchery.transform.position = new Vector3(0f, -2f, 0f);
+        hatchery.transform.rotation = Quaternion.Euler(180f, 0f, 0f);
         hatchery.m_grid = grid;
         hatchery.m_itemPrefab = PuzzleData.Instance.m_simpleItemPrefab;
 
@@ -78,6 +78,9 @@ public static class GameLevelScene
         EdgeToEdgeBonus edge = levelObject.GetComponent<EdgeToEdgeBonus>();
         SceneBuilder.Set(edge, "m_particlesPrefab", PuzzleDataContent.Prefab("EdgeToEdgeParticles", typeof(ParticleSystem)));
         SceneBuilder.Set(edge, "m_textPrefab", TextPrefab("EdgeToEdgeText"));
+
+        BoosterParts.Build(level, hudRoot);
+        LevelItemsContent.Build(level, grid, smallGrid, hudRoot);
 
         int hudLayer = LayerMask.NameToLayer("HUD");
         foreach (Transform part in hudRoot.GetComponentsInChildren<Transform>(true))

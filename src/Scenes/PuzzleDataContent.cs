@@ -17,11 +17,11 @@ public static class PuzzleDataContent
             SceneBuilder.Set(puzzleData, "m_symbolsCount", Symbols);
             foreach (string field in new[] { "sphereBackground", "sphereBackgroundShadows", "strokeBack", "outlineMasks", "backgroundLinked", "colorLinks", "colorDiagonalLinks" })
             {
-                SceneBuilder.Set(puzzleData, field, Sprites(Colors));
+                SceneBuilder.Set(puzzleData, field, Sprites(Colors + 1));
             }
             foreach (string field in new[] { "symbols", "freeSymbols", "activeSymbols", "symbolMasks", "strokeSymbol" })
             {
-                SceneBuilder.Set(puzzleData, field, Sprites(Symbols));
+                SceneBuilder.Set(puzzleData, field, Sprites(Symbols + 1));
             }
             puzzleData.mirrorColors = Sprites(Colors + 2);
             puzzleData.mirrorFragmentsColors = Sprites(Colors + 2);
@@ -43,7 +43,7 @@ public static class PuzzleDataContent
             puzzleData.chainScore = chainScore;
             SceneBuilder.Set(puzzleData, "m_gridCellPrefab", Prefab("GridCell", typeof(GridCell), typeof(SpriteRenderer)));
             puzzleData.m_simpleItemPrefab = SimpleItemPrefab();
-            SceneBuilder.Set(puzzleData, "m_itemPrefabs", new[] { puzzleData.m_simpleItemPrefab });
+            SceneBuilder.Set(puzzleData, "m_itemPrefabs", new[] { puzzleData.m_simpleItemPrefab, SimpleItemPrefab(typeof(PrismaticItem)) }.Concat(LevelItemsContent.ItemPrefabs()).ToArray());
         });
     }
 
@@ -71,10 +71,11 @@ public static class PuzzleDataContent
     }
 
     // The gem: "Back" (colour) and "Symbol" sprites, and the FSM states the item takes from "FSMStates".
-    static GameObject SimpleItemPrefab()
+    static GameObject SimpleItemPrefab(Type itemType = null)
     {
-        GameObject prefab = Prefab("SimpleItem", typeof(Animator), typeof(ItemStateParams));
-        SimpleItem item = prefab.AddComponent<SimpleItem>();
+        itemType = itemType ?? typeof(SimpleItem);
+        GameObject prefab = Prefab(itemType.Name, typeof(Animator), typeof(ItemStateParams));
+        SimpleItem item = (SimpleItem)prefab.AddComponent(itemType);
         SceneBuilder.Set(item, "m_colorIndex", -2);
         SceneBuilder.Set(item, "m_symbolIndex", -2);
         item.m_back = SceneBuilder.Create("Back", prefab.transform, typeof(SpriteRenderer));

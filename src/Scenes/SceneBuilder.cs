@@ -54,7 +54,8 @@ public static class SceneBuilder
 
     // Gives every empty Inspector reference of the component a blank child object of the field's type, named
     // after the field, and every empty array or list an empty one: the plainest prefab the code can run on.
-    public static T AutoWire<T>(T component) where T : Component
+    // Components of the game's own that it adds are wired the same way, a few levels deep.
+    public static T AutoWire<T>(T component, int depth = 3) where T : Component
     {
         for (Type type = component.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
         {
@@ -84,7 +85,12 @@ public static class SceneBuilder
                 }
                 else if (typeof(Component).IsAssignableFrom(fieldType) && !fieldType.IsAbstract)
                 {
-                    info.SetValue(component, Create(info.Name, component.transform, fieldType).GetComponent(fieldType));
+                    Component child = Create(info.Name, component.transform, fieldType).GetComponent(fieldType);
+                    info.SetValue(component, child);
+                    if (depth > 0 && fieldType.Assembly == typeof(SceneBuilder).Assembly)
+                    {
+                        AutoWire(child, depth - 1);
+                    }
                 }
                 else if (fieldType == typeof(Sprite))
                 {

@@ -12,5 +12,7 @@ public static class Scenes
         Engine.RegisterScene(GameManager.MAP_SCENE_NAME, MapMeltedorScene.Build);
         Engine.RegisterScene(GameManager.LEVEL_SCENE_NAME, GameLevelScene.Build);
         Engine.RegisterScene(SdkSamples, SdkSamplesScene.Build);
+        Engine.RegisterScene(MapMeltedorScene.Worlds[0], () => MapMeltedorScene.BuildWorld(0));
+        Engine.RegisterScene(MapMeltedorScene.Worlds[1], () => MapMeltedorScene.BuildWorld(1));
     }
 }

@@ -1,7 +1,9 @@
 // Stand-in for Unity's Android JNI bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable; no Java here):
-// records the calls it is given and answers default values.
+// records the calls it is given and answers default values; a runnable given to a call runs at once (the UI thread
+// is this one); the push plugin's RegisterGCMService answers with a device token through UnitySendMessage.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -22,11 +24,27 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             Record(methodName, args);
+            AndroidJavaRunnable runnable = args.Length > 0 ? args[0] as AndroidJavaRunnable : null;
+            if (runnable != null)
+            {
+                runnable();
+            }
         }
 
         public void CallStatic(string methodName, params object[] args)
         {
             Record(methodName, args);
+            if (methodName == "RegisterGCMService")
+            {
+                foreach (MonoBehaviour c in GameObject.Find((string)args[0]).GetComponents<MonoBehaviour>())
+                {
+                    MethodInfo method = c.GetType().GetMethod((string)args[1]);
+                    if (method != null)
+                    {
+                        method.Invoke(c, new object[] { "standin-gcm-token" });
+                    }
+                }
+            }
         }
 
         public T GetStatic<T>(string fieldName)

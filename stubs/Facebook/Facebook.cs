@@ -1,5 +1,6 @@
 // Stand-in for the Facebook Unity SDK (old v6 API: FB, FBResult, Facebook.MiniJSON, namespace IFacebook).
-// No network: login succeeds at once with one fixed fake user, and only when FB.Login is called.
+// No network: login succeeds at once with one fixed fake user, and only when FB.Login is called; the friend
+// list is what FB_FRIENDS or a test puts in FB.Friends; app requests are answered as sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +37,28 @@ public static class FB
     {
         IsLoggedIn = false;
     }
+
+    // The signed-in user's friends, id -> name: FB_FRIENDS ("id=Name;id=Name") at start, or what a test adds.
+    public static readonly Dictionary<string, string> Friends = (Environment.GetEnvironmentVariable("FB_FRIENDS") ?? "")
+        .Split(';', StringSplitOptions.RemoveEmptyEntries).Select(f => f.Split('=')).ToDictionary(f => f[0], f => f[1]);
+
+    // Any Graph query answers the friend list as {"data":[{"id","name"}]}, on the next frame as the SDK's answers come.
+    public static void API(string query, Facebook.HttpMethod method, FacebookDelegate callback)
+    {
+        FBResult result = IsLoggedIn ? new FBResult { Text = JsonConvert.SerializeObject(new { data = Friends.Select(f => new { id = f.Key, name = f.Value }) }) }
+            : new FBResult { Error = "not logged in" };
+        LeanTween.delayedCall(0f, () => callback(result)).setUseEstimatedTime(true);
+    }
+
+    public static void AppRequest(string message, string[] to, FacebookDelegate callback)
+    {
+        callback(IsLoggedIn ? new FBResult { Text = JsonConvert.SerializeObject(new { request = "1", to }) } : new FBResult { Error = "not logged in" });
+    }
+}
+
+namespace Facebook
+{
+    public enum HttpMethod { GET, POST, DELETE }
 }
 
 namespace IFacebook

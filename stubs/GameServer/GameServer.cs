@@ -32,6 +32,7 @@ public class GameServer
         public int spins;
         public List<string> flags = new List<string>();
         public List<string> feedback = new List<string>();
+        public HashSet<string> receipts = new HashSet<string>();
     }
 
     class Message
@@ -127,10 +128,17 @@ public class GameServer
                 answer = JsonSerializer.Serialize(new { message, data }, s_json);
             }
             byte[] bytes = Encoding.UTF8.GetBytes(answer);
-            ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = "application/json";
-            ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            ctx.Response.Close();
+            try
+            {
+                ctx.Response.StatusCode = status;
+                ctx.Response.ContentType = "application/json";
+                ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception)
+            {
+                // the client went away or the server was stopped meanwhile
+            }
         }
     }
 
@@ -148,6 +156,18 @@ public class GameServer
         string last = route.Substring(route.LastIndexOf('/') + 1);
         long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
+        if (route.StartsWith("GET /currency/refresh/"))
+        {
+            // the store's paid receipts of this player, credited once each
+            lock (Ralriro.ServicePayment.Receipts)
+            {
+                foreach (string[] receipt in Ralriro.ServicePayment.Receipts.Where(r => r[0] == token && p.receipts.Add(r[2])))
+                {
+                    JsonNode product = Config(query["ver"])["iapProducts"].AsArray().FirstOrDefault(x => (string)x["productId"] == receipt[1]);
+                    p.coins += product != null ? (int)product["coins"] : 0;
+                }
+            }
+        }
         if (route == "GET /status/player" || route.StartsWith("GET /currency/refresh/"))
         {
             return Status(p);

@@ -1,5 +1,7 @@
-// Stand-in for the cloud SDK's ads, app tracking (Adjust), analytics and age-gate dialog: they show,
-// send and track nothing; the age dialog waits for Answer(age).
+// Stand-in for the cloud SDK's ads, app tracking (Adjust), analytics and age-gate dialog: they show and send
+// nothing; ads, Adjust and analytics record what they are told; a house ad is delivered by Deliver(placement) (and at
+// registration for the placement named in the environment variable HOUSE_AD); a rewarded video is always watched
+// to the end; the age dialog waits for Answer(age).
 using System;
 using System.Collections.Generic;
 
@@ -17,11 +19,46 @@ namespace Ralriro
 
         internal RewardResultHandler m_rewardResultHandler;
 
+        public delegate bool RenderableReadyHandler(string placement, string contentType, ByteList data);
+
+        private RenderableReadyHandler m_renderableReadyHandler;
+
+        public readonly List<string> Tracked = new List<string>();
+
         public ServiceAds() { }
 
         public void SetRewardResultHandler(RewardResultHandler handler) { m_rewardResultHandler = handler; }
-        public void TrackEvent(string placement, EventType type) { }
-        public void HandleClick(string placement) { }
+        public void TrackEvent(string placement, EventType type) { Tracked.Add(placement + " " + type); }
+        public void HandleClick(string placement) { Tracked.Add(placement + " " + EventType.Click); }
+
+        public void SetRenderableReadyHandler(RenderableReadyHandler handler)
+        {
+            m_renderableReadyHandler = handler;
+            string placement = Environment.GetEnvironmentVariable("HOUSE_AD");
+            if (!string.IsNullOrEmpty(placement))
+            {
+                Deliver(placement);
+            }
+        }
+
+        // A house-ad image (a PNG header of 320x480) for the placement reaches the game.
+        public bool Deliver(string placement)
+        {
+            byte[] png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 1, 64, 0, 0, 1, 224 };
+            return m_renderableReadyHandler != null && m_renderableReadyHandler(placement, "image/png", new ByteList(png));
+        }
+
+        public bool IsVideoReady(string placement) { return true; }
+
+        // Plays a rewarded video: the reward handler (if any) hears RewardConfirmed, then onDone gets the same result.
+        public void ShowVideo(string placement, Action<RewardResult> onDone)
+        {
+            if (m_rewardResultHandler != null)
+            {
+                m_rewardResultHandler(placement, RewardResult.RewardConfirmed, "voucher-" + placement);
+            }
+            onDone(RewardResult.RewardConfirmed);
+        }
     }
 
     public static class AppTrack
@@ -39,14 +76,25 @@ namespace Ralriro
 
     public class ServiceAdjust
     {
+        public readonly List<AppTrack.Event> Tracked = new List<AppTrack.Event>();
+
         public ServiceAdjust() { }
 
-        public void TrackEvent(AppTrack.Event trackEvent) { }
+        public void TrackEvent(AppTrack.Event trackEvent) { Tracked.Add(trackEvent); }
     }
 
     public static class Analytics
     {
-        public static void Log(string eventName, StringDict parameters) { }
+        public static readonly List<string> Logged = new List<string>();
+
+        public static void Log(string eventName, StringDict parameters)
+        {
+            Logged.Add(eventName);
+            if (Logged.Count > 200)
+            {
+                Logged.RemoveAt(0);
+            }
+        }
     }
 
     // The SDK's native age/gender dialog (COPPA check): stays open until the player (host or test) answers.

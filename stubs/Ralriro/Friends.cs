@@ -14,6 +14,8 @@ namespace Ralriro
 
         private static readonly Dictionary<User.SocialNetwork, List<string>> s_connected = new Dictionary<User.SocialNetwork, List<string>>();
 
+        static Friends() { UnityEngine.StandIn.Engine.OnReset += s_connected.Clear; }
+
         public Friends(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
 
         public void Connect(User.SocialNetwork network, Action<User.SocialNetwork, User.SocialNetworkProfile> onConnected,

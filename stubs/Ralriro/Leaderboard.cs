@@ -34,6 +34,9 @@ namespace Ralriro
         // Submitted points by leaderboard name and account, shared by every service object as the cloud's are.
         private static readonly Dictionary<string, Dictionary<string, long>> s_boards = new Dictionary<string, Dictionary<string, long>>();
 
+        // A fresh engine (a test) starts with an empty cloud.
+        static Leaderboard() { UnityEngine.StandIn.Engine.OnReset += s_boards.Clear; }
+
         public Leaderboard(IntPtr cPtr, bool cMemoryOwn) : base(cPtr, cMemoryOwn) { }
 
         public void SubmitScore(Score score, Action onSubmitted, Action<ErrorCode> onError)

@@ -1,7 +1,12 @@
 // Stand-in for the cloud SDK's billing (Payment, ServicePayment, CatalogProducts, WalletVouchers).
-// Nothing is ever paid here unless a test itself calls ServicePayment.SetPaidByTest(true).
+// The store's catalog is <Application.dataPath>/store/catalog.json. Nothing is ever paid here unless a test itself
+// calls ServicePayment.SetPaidByTest(true); an engine reset makes it unpaid again.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
 
 namespace Ralriro
 {
@@ -59,24 +64,61 @@ namespace Ralriro
 
         public static void SetPaidByTest(bool paid) { PaidByTest = paid; }
 
+        private CatalogProducts m_catalog = new CatalogProducts();
+        private int m_receipts;
+
+        static ServicePayment()
+        {
+            Engine.OnReset += () => PaidByTest = false;
+        }
+
         public ServicePayment() { }
 
         public string GetProviderName() { return "StandInStore"; }
 
         public void Initialize(Action<string> onSuccess, Action<int, string> onError, Action<Info> onPurchaseProgress)
         {
-            throw new NotImplementedException();
+            string file = Path.Combine(Application.dataPath, "store", "catalog.json");
+            if (!File.Exists(file))
+            {
+                onError(1, "no catalog: " + file);
+                return;
+            }
+            m_catalog = new CatalogProducts();
+            foreach (JToken p in JArray.Parse(File.ReadAllText(file)))
+            {
+                m_catalog.Add(new Product
+                {
+                    m_id = (string)p["id"], m_name = (string)p["name"], m_description = "", m_price = (string)p["price"],
+                    m_referencePrice = (double)p["referencePrice"], m_currencyCode = "USD"
+                });
+            }
+            onSuccess(GetProviderName());
         }
 
-        public CatalogProducts GetCatalog() { throw new NotImplementedException(); }
+        public CatalogProducts GetCatalog() { return m_catalog; }
 
+        // What the store tells the game's server of paid purchases: the buyer's server token, product and receipt.
+        public static readonly List<string[]> Receipts = new List<string[]>();
+
+        // Unpaid: the store declines and starts nothing. Paid (a test's own call): the purchase succeeds at once.
         public ErrorStatus PurchaseProduct(Product product, Action<Info> onSuccess, Action<int, Info> onError)
         {
-            throw new NotImplementedException();
+            if (!PaidByTest)
+            {
+                return ErrorStatus.Error;
+            }
+            var info = new Info { m_productId = product.GetId(), m_receiptId = "standin-" + ++m_receipts, m_status = Info.PurchaseStatus.PurchaseSucceeded };
+            lock (Receipts)
+            {
+                Receipts.Add(new[] { "token-" + Identity.AccountId, info.m_productId, info.m_receiptId });
+            }
+            onSuccess(info);
+            return ErrorStatus.Success;
         }
 
-        public void FetchWallet(Action<string> onSuccess, Action<int, string> onError) { throw new NotImplementedException(); }
+        public void FetchWallet(Action<string> onSuccess, Action<int, string> onError) { onSuccess("OK"); }
 
-        public WalletVouchers GetVouchers() { throw new NotImplementedException(); }
+        public WalletVouchers GetVouchers() { return new WalletVouchers(); }
     }
 }

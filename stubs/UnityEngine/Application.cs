@@ -38,7 +38,7 @@ namespace UnityEngine
 
         public static void RegisterLogCallback(LogCallback handler) { s_logCallback = handler; }
 
-        internal static void ResetApp() { s_logCallback = null; }
+        internal static void ResetApp() { s_logCallback = null; isQuitting = false; }
 
         internal static void CallLogCallback(string condition, string stackTrace, LogType type)
         {
@@ -56,6 +56,16 @@ namespace UnityEngine
             if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
             File.WriteAllBytes(filename, new byte[0]);
         }
+
+        // No browser or store here: the last URL asked for is kept.
+        public static string openedURL { get; private set; }
+
+        public static void OpenURL(string url) { openedURL = url; }
+
+        // The host ends once the game asks to quit.
+        public static bool isQuitting { get; private set; }
+
+        public static void Quit() { isQuitting = true; }
 
         public static string loadedLevelName { get { return Engine.ActiveScene; } }
         public static int loadedLevel { get { return Engine.SceneIndex(Engine.ActiveScene); } }

@@ -210,6 +210,7 @@ namespace UnityEngine.StandIn
             Each("Update");
             RunCoroutines(false);
             Each("LateUpdate");
+            CheckVisibility();
             RunCoroutines(true);
             var now = Time.time;
             foreach (var kv in s_destroyQueue.ToArray())
@@ -352,6 +353,7 @@ namespace UnityEngine.StandIn
             s_asyncOps.Clear();
             s_pending.Clear();
             s_overlaps.Clear();
+            s_visible.Clear();
             s_loaded.Clear();
             s_defer = 0;
             s_mouseTarget = null;
@@ -361,6 +363,36 @@ namespace UnityEngine.StandIn
             Application.ResetApp();
             Errors.Clear();
             OnReset?.Invoke();
+        }
+
+        // ---- visibility messages: a renderer is visible while its bounds are on screen through a camera ----
+        static readonly HashSet<Renderer> s_visible = new HashSet<Renderer>();
+
+        static void CheckVisibility()
+        {
+            var cameras = new List<Camera>();
+            foreach (var o in Find(typeof(Camera))) if (((Camera)o).enabled) cameras.Add((Camera)o);
+            foreach (var o in Find(typeof(Renderer)))
+            {
+                var r = (Renderer)o;
+                bool visible = r.enabled && cameras.Exists(c => Sees(c, r.bounds, r.gameObject.layer));
+                if (visible == s_visible.Contains(r)) continue;
+                if (visible) s_visible.Add(r); else s_visible.Remove(r);
+                foreach (var b in r.gameObject.GetComponents<MonoBehaviour>())
+                    if (b.m_started && !b.m_destroyed) Send(b, visible ? "OnBecameVisible" : "OnBecameInvisible");
+            }
+        }
+
+        static bool Sees(Camera c, Bounds b, int layer)
+        {
+            if ((c.cullingMask & (1 << layer)) == 0) return false;
+            float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
+            for (int i = 0; i < 8; i++)
+            {
+                var p = c.WorldToScreenPoint(new Vector3((i & 1) == 0 ? b.min.x : b.max.x, (i & 2) == 0 ? b.min.y : b.max.y, (i & 4) == 0 ? b.min.z : b.max.z));
+                x0 = Math.Min(x0, p.x); x1 = Math.Max(x1, p.x); y0 = Math.Min(y0, p.y); y1 = Math.Max(y1, p.y);
+            }
+            return x1 >= 0 && y1 >= 0 && x0 <= Screen.width && y0 <= Screen.height;
         }
 
         // ---- physics messages ----
