@@ -20,7 +20,7 @@ public static class HostScreen
         foreach (OverlayBase overlay in Live<OverlayBase>())
         {
             LoadingScreen loading = overlay.GetComponent<LoadingScreen>();
-            string shown = loading != null && loading.transform.childCount > 0 ? string.Join(", ", loading.transform.GetChild(0).Cast<Transform>()
+            string shown = loading != null && loading.transform.childCount > 0 && loading.GetComponentInChildren<CanvasGroup>().alpha > 0f ? string.Join(", ", loading.transform.GetChild(0).Cast<Transform>()
                 .Where(t => t.gameObject.activeSelf).Select(t => t.name)) + " " : "";
             s.AppendLine("overlay " + overlay.name + ": " + shown + Texts(overlay.gameObject));
         }

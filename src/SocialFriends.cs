@@ -53,6 +53,10 @@ public class SocialFriends : SingletonMonoBehaviour<SocialFriends, SingletonPoli
 
     public void Disconnect()
     {
+        if (IsAvailable)
+        {
+            GameAnalytics.SocialNetworkDisconnected(CurrentSocialNetwork.ToString(), CurrentUserId());
+        }
         FB.Logout();
         m_provider = null;
         CurrentSocialNetworkStatus = SocialEnums.NetworkStatus.Disconnected;
@@ -88,6 +92,10 @@ public class SocialFriends : SingletonMonoBehaviour<SocialFriends, SingletonPoli
         else
         {
             EventManager.SendEvent(new SocialNetworkConnected { IsSuccess = ok, Error = error });
+            if (ok)
+            {
+                GameAnalytics.SocialNetworkConnected(CurrentSocialNetwork.ToString(), CurrentUserId());
+            }
         }
         if (!ok)
         {

@@ -44,7 +44,7 @@ public class ShopTests : IDisposable
             Engine.Frame();
             Thread.Sleep(1);
         }
-        Assert.True(condition(), string.Join(" | ", Engine.Errors.Select(e => e.Message)));
+        Assert.True(condition(), string.Join(" | ", Engine.Errors.Select(e => e.ToString())));
     }
 
     static bool Opened(PopupBase popup)

@@ -32,7 +32,6 @@ public class GameServer
         public int spins;
         public List<string> flags = new List<string>();
         public List<string> feedback = new List<string>();
-        public HashSet<string> receipts = new HashSet<string>();
     }
 
     class Message
@@ -158,13 +157,14 @@ public class GameServer
 
         if (route.StartsWith("GET /currency/refresh/"))
         {
-            // the store's paid receipts of this player, credited once each
+            // the store's paid receipts of this player, credited and consumed
             lock (Ralriro.ServicePayment.Receipts)
             {
-                foreach (string[] receipt in Ralriro.ServicePayment.Receipts.Where(r => r[0] == token && p.receipts.Add(r[2])))
+                foreach (string[] receipt in Ralriro.ServicePayment.Receipts.Where(r => r[0] == token).ToList())
                 {
                     JsonNode product = Config(query["ver"])["iapProducts"].AsArray().FirstOrDefault(x => (string)x["productId"] == receipt[1]);
                     p.coins += product != null ? (int)product["coins"] : 0;
+                    Ralriro.ServicePayment.Receipts.Remove(receipt);
                 }
             }
         }

@@ -69,7 +69,14 @@ namespace Ralriro
 
         static ServicePayment()
         {
-            Engine.OnReset += () => PaidByTest = false;
+            Engine.OnReset += () =>
+            {
+                PaidByTest = false;
+                lock (Receipts)
+                {
+                    Receipts.Clear();
+                }
+            };
         }
 
         public ServicePayment() { }
