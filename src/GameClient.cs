@@ -140,10 +140,12 @@ public class GameClient : SingletonMonoBehaviour<GameClient, SingletonPolicyDont
         for (int attempt = 0; ; attempt++)
         {
             Task<KeyValuePair<int, string>> task = Fetch(request.Type, request.Url, request.PostData);
-            while (!task.IsCompleted)
+            // as a web request in Unity, the answer is handled in a later frame, never inside the call that sends it
+            do
             {
                 yield return null;
             }
+            while (!task.IsCompleted);
             int status = task.Result.Key;
             error = status == 0 ? GameRequestError.NetworkError : GameRequestError.ServerError;
             if (status != 0)

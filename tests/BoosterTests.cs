@@ -1,9 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
@@ -12,39 +8,21 @@ using Xunit;
 // Boosters in a level as the GameLevel scene joins them, buying against the stand-in game server.
 public class BoosterTests : IDisposable
 {
-    readonly GameServer m_server = new GameServer();
+    readonly GameServer m_server;
 
     static LevelManager Level { get { return LevelManager.Instance; } }
     static Inventory Inventory { get { return Inventory.Instance; } }
 
     public BoosterTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-        m_server.Start(url);
+        m_server = TestGame.StartServer();
         TestGame.Boot(false);
-        Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && !PopupManager.Instance.IsAnyPopupOpen());
+        TestGame.Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && !PopupManager.Instance.IsAnyPopupOpen());
     }
 
     public void Dispose()
     {
-        m_server.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-    }
-
-    // Frames run while HTTP answers travel on real time.
-    static void Until(Func<bool> condition)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!condition() && clock.Elapsed.TotalSeconds < 30)
-        {
-            Engine.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition(), string.Join(" | ", Engine.Errors.Select(e => e.Message)));
+        TestGame.StopServer(m_server);
     }
 
     static int IndexOf(string levelName)
@@ -57,7 +35,7 @@ public class BoosterTests : IDisposable
     {
         GameProgress.Instance.SetLastLevelIndex(IndexOf(reached));
         GameManager.Instance.StartLevel(IndexOf(levelName));
-        Until(() => LevelManager.Instance != null && GameManager.Instance.CurrentLevelDataName == levelName && Level.CurrentStateName == "PlayerMove");
+        TestGame.Until(() => LevelManager.Instance != null && GameManager.Instance.CurrentLevelDataName == levelName && Level.CurrentStateName == "PlayerMove");
     }
 
     static T Booster<T>() where T : BoosterBase
@@ -65,29 +43,16 @@ public class BoosterTests : IDisposable
         return Level.GetComponentInChildren<T>();
     }
 
-    static void Tap(Camera camera, Vector3 world)
-    {
-        Input.SetMousePosition(camera.WorldToScreenPoint(world));
-        Input.SetMouseButton(0, true);
-        Engine.Frame();
-        Input.SetMouseButton(0, false);
-        Engine.Frame();
-    }
-
     static void TapCell(int column, int row)
     {
-        Tap(LevelCameras.MainCamera, Level.Grid.GetCellCenter(column, row));
+        TestGame.Tap(LevelCameras.MainCamera, Level.Grid.GetCellCenter(column, row));
     }
 
     static void Drop(int column)
     {
         int turn = Level.TurnIndex;
-        Input.SetMousePosition(LevelCameras.MainCamera.WorldToScreenPoint(Level.TurnQueue.Items[0].transform.position));
-        Input.SetMouseButton(0, true);
-        Engine.Frame();
-        Input.SetMousePosition(LevelCameras.MainCamera.WorldToScreenPoint(Level.Grid.GetCellCenter(column, Level.Grid.Height - 1)));
-        Input.SetMouseButton(0, false);
-        Until(() => Level.TurnIndex > turn && Level.CurrentStateName == "PlayerMove");
+        TestGame.Release(column);
+        TestGame.Until(() => Level.TurnIndex > turn && Level.CurrentStateName == "PlayerMove");
     }
 
     static SimpleItem At(int column, int row)
@@ -105,17 +70,6 @@ public class BoosterTests : IDisposable
         return Level.GetComponentsInChildren<SpriteRenderer>().Any(r => r.name.StartsWith("CellHighlight"));
     }
 
-    static bool Opened(PopupBase popup)
-    {
-        return ((FSM)SceneBuilder.Get(popup, "m_fsm")).CurrentStateName == "Opened";
-    }
-
-    static void SetServerCoins(int coins)
-    {
-        GameClient.Instance.DebugPlayerSetCoins(coins);
-        Until(() => Inventory.HardCoinsCount == coins);
-    }
-
     [Fact]
     public void GoldenHammerBreaksAMirrorAndSpendsAHammer()
     {
@@ -131,7 +85,7 @@ public class BoosterTests : IDisposable
         Assert.Equal(mirrors, Level.GetComponentsInChildren<SpriteRenderer>().Count(r => r.name.StartsWith("CellHighlight")));
         Assert.True(TestGame.Find<GridHighlight>().transform.Find("Border").gameObject.activeSelf);
         TapCell(1, 1);
-        Until(() => Mirrors() == mirrors - 1 && Level.CurrentStateName == "PlayerMove");
+        TestGame.Until(() => Mirrors() == mirrors - 1 && Level.CurrentStateName == "PlayerMove");
 
         Assert.Equal(1, Inventory.GetBoostersCount(PuzzleData.BoosterId.GoldenHammer));
         Assert.Equal(15, Level.TurnsLeft);
@@ -158,19 +112,19 @@ public class BoosterTests : IDisposable
         Engine.Run(0.5f);
         Assert.True(hint.IsVisble);
         Assert.Equal("+", counter.Text);
-        Tap(LevelCameras.HudCamera, hint.transform.position);
+        TestGame.Tap(LevelCameras.HudCamera, hint.transform.position);
         Engine.Run(0.3f);
         PopupBuyBooster popup = PopupManager.Instance.GetPopup<PopupBuyBooster>();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         Assert.False(Aiming());
 
-        SetServerCoins(20);
+        TestGame.SetServerCoins(20);
         popup.OnBuy();
-        Until(() => Aiming());
+        TestGame.Until(() => Aiming());
         Assert.Equal(20 - GameConfig.Instance.BoosterPrice(PuzzleData.BoosterId.GoldenHammer), Inventory.HardCoinsCount);
         Assert.Equal("1", counter.Text);
         TapCell(3, 1);
-        Until(() => Inventory.GetBoostersCount(PuzzleData.BoosterId.GoldenHammer) == 0 && !Aiming());
+        TestGame.Until(() => Inventory.GetBoostersCount(PuzzleData.BoosterId.GoldenHammer) == 0 && !Aiming());
     }
 
     [Fact]
@@ -200,7 +154,7 @@ public class BoosterTests : IDisposable
 
         Booster<MidasTouchBooster>().OnClick();
         TapCell(3, 0);
-        Until(() => At(3, 0) == above && Level.CurrentStateName == "PlayerMove");
+        TestGame.Until(() => At(3, 0) == above && Level.CurrentStateName == "PlayerMove");
 
         Assert.Equal(90, Level.Score);
         Assert.Equal(turn, Level.TurnIndex);
@@ -220,7 +174,7 @@ public class BoosterTests : IDisposable
         Assert.NotEqual(board, Describe());
 
         undo.OnClick();
-        Until(() => Level.CurrentStateName == "PlayerMove");
+        TestGame.Until(() => Level.CurrentStateName == "PlayerMove");
 
         Assert.Equal(board, Describe());
         Assert.Equal(0, Level.Score);
@@ -247,15 +201,15 @@ public class BoosterTests : IDisposable
         PlayerPrefs.SetString(GameManager.KeyLastLevelFailed, "Level001");
         PlayerPrefs.SetInt(GameManager.KeyBoosterDiscountLevel, 2);
         Level.DebugLevelFailed();
-        Until(() => PopupManager.Instance.GetPopup<PopupLevelFailed>().IsOpened() && Opened(PopupManager.Instance.GetPopup<PopupLevelFailed>()) && !PopupManager.Instance.IsCurtainOverlayActive());
+        TestGame.Until(() => PopupManager.Instance.GetPopup<PopupLevelFailed>().IsOpened() && TestGame.Opened(PopupManager.Instance.GetPopup<PopupLevelFailed>()) && !PopupManager.Instance.IsCurtainOverlayActive());
         PopupManager.Instance.GetPopup<PopupLevelFailed>().OnRestart();
-        Until(() => Opened(offer) && Level.CurrentStateName == "PlayerMove");
+        TestGame.Until(() => TestGame.Opened(offer) && Level.CurrentStateName == "PlayerMove");
         int price = int.Parse(offer.GetComponentsInChildren<Text>().First(t => t.name == "m_priceText").text);
         Assert.True(price < GameConfig.Instance.BoosterPrice(PuzzleData.BoosterId.Prismatic));
 
-        SetServerCoins(10);
+        TestGame.SetServerCoins(10);
         offer.OnBuy();
-        Until(() => !offer.IsOpened() && Level.TurnQueue.Items[0] is PrismaticItem);
+        TestGame.Until(() => !offer.IsOpened() && Level.TurnQueue.Items[0] is PrismaticItem);
         Assert.Equal(10 - price, Inventory.HardCoinsCount);
         Assert.Equal(0, Inventory.GetBoostersCount(PuzzleData.BoosterId.Prismatic));
     }
@@ -264,17 +218,17 @@ public class BoosterTests : IDisposable
     public void OfferWithoutEnoughCoinsLeadsToBuyingTheBooster()
     {
         Play("Level007", "Level023");
-        SetServerCoins(0);
+        TestGame.SetServerCoins(0);
         PopupExtraBoosterOrTurns offer = PopupManager.Instance.GetPopup<PopupExtraBoosterOrTurns>();
         Assert.True(offer.UpdateModel(1));
         offer.Open();
-        Until(() => Opened(offer));
+        TestGame.Until(() => TestGame.Opened(offer));
         offer.OnBuy();
         PopupNotEnoughCoins coins = PopupManager.Instance.GetPopup<PopupNotEnoughCoins>();
-        Until(() => Opened(coins));
+        TestGame.Until(() => TestGame.Opened(coins));
         coins.OnClose();
         PopupBuyBooster popup = PopupManager.Instance.GetPopup<PopupBuyBooster>();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         Assert.Contains("Golden Hammer", popup.GetComponentsInChildren<Text>().Select(t => t.text));
         Assert.False(Aiming());
     }
@@ -291,20 +245,20 @@ public class BoosterTests : IDisposable
         Assert.Equal("2", counter.Text);
 
         int price = GameConfig.Instance.BoosterPrice(PuzzleData.BoosterId.MidasTouch);
-        SetServerCoins(price + 3);
+        TestGame.SetServerCoins(price + 3);
         PopupBuyBooster popup = PopupManager.Instance.GetPopup<PopupBuyBooster>();
         popup.UpdateModel(PuzzleData.BoosterId.MidasTouch);
         popup.Open();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         popup.OnBuy();
-        Until(() => Inventory.GetBoostersCount(PuzzleData.BoosterId.MidasTouch) == 1);
+        TestGame.Until(() => Inventory.GetBoostersCount(PuzzleData.BoosterId.MidasTouch) == 1);
         Assert.Equal(3, Inventory.HardCoinsCount);
 
-        Until(() => !popup.IsOpened());
+        TestGame.Until(() => !popup.IsOpened());
         popup.Open();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         popup.OnBuy();
-        Until(() => Opened(PopupManager.Instance.GetPopup<PopupNotEnoughCoins>()));
+        TestGame.Until(() => TestGame.Opened(PopupManager.Instance.GetPopup<PopupNotEnoughCoins>()));
         Assert.Equal(1, Inventory.GetBoostersCount(PuzzleData.BoosterId.MidasTouch));
     }
 }

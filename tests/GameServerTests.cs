@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 using Ralriro;
 using Messages = srv.Messages;
@@ -17,23 +13,17 @@ using Xunit;
 // The game's server calls through GameClient against the stand-in server on a free loopback port.
 public class GameServerTests : IDisposable
 {
-    readonly GameServer m_server = new GameServer();
+    readonly GameServer m_server;
 
     public GameServerTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-        m_server.Start(url);
+        m_server = TestGame.StartServer();
         Identity.AccountId = "player-1";
     }
 
     public void Dispose()
     {
-        m_server.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        TestGame.StopServer(m_server);
         Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
         Identity.AccountId = "player-1";
     }
@@ -57,23 +47,11 @@ public class GameServerTests : IDisposable
         Engine.Frame();
     }
 
-    // Frames run while the HTTP answer travels on real time.
-    static void Until(Func<bool> condition)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!condition() && clock.Elapsed.TotalSeconds < 20)
-        {
-            Engine.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition(), string.Join(" | ", Engine.Errors.Select(e => e.Message)));
-    }
-
     static Tuple<GameRequestError, T> Call<T>(Action<Action<GameRequestError, T>> send)
     {
         Tuple<GameRequestError, T> result = null;
         send((err, data) => result = Tuple.Create(err, data));
-        Until(() => result != null);
+        TestGame.Until(() => result != null);
         return result;
     }
 
@@ -91,7 +69,7 @@ public class GameServerTests : IDisposable
         Action<PlayerStatusResponse> handler = s => status = s;
         GameClient.OnPlayerStatusUpdate += handler;
         call();
-        Until(() => status != null);
+        TestGame.Until(() => status != null);
         GameClient.OnPlayerStatusUpdate -= handler;
         return status;
     }

@@ -9,38 +9,6 @@ public class ItemTests
 {
     static LevelManager Level { get { return LevelManager.Instance; } }
 
-    static void BootToLevel(int levelIndex)
-    {
-        TestGame.Boot(firstStart: true);
-        TestGame.RunUntil(() => LevelManager.Instance != null && Level.CurrentStateName == "PlayerMove");
-        if (levelIndex > 0)
-        {
-            GameProgress.Instance.SetLastLevelIndex(levelIndex);
-            GameManager.Instance.GoToMap();
-            TestGame.RunUntil(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME);
-            GameManager.Instance.StartLevel(levelIndex);
-            TestGame.RunUntil(() => LevelManager.Instance != null && Level.CurrentStateName == "PlayerMove");
-        }
-    }
-
-    // Drags the first queued item and releases it over the column's top cell, as the host's "drop" does.
-    static void Release(int column)
-    {
-        Camera camera = LevelCameras.MainCamera;
-        Input.SetMousePosition(camera.WorldToScreenPoint(Level.TurnQueue.Items[0].transform.position));
-        Input.SetMouseButton(0, true);
-        Engine.Frame();
-        Input.SetMousePosition(camera.WorldToScreenPoint(Level.Grid.GetCellCenter(column, Level.Grid.Height - 1)));
-        Input.SetMouseButton(0, false);
-    }
-
-    static void Drop(int column)
-    {
-        int turn = Level.TurnIndex;
-        Release(column);
-        TestGame.RunUntil(() => Level.TurnIndex > turn && Level.CurrentStateName != "TurnEnd");
-    }
-
     static Dictionary<string, object> D(params object[] pairs)
     {
         Dictionary<string, object> d = new Dictionary<string, object>();
@@ -92,16 +60,16 @@ public class ItemTests
     [Fact]
     public void BombTicksEachTurnAndItsExplosionFailsTheLevel()
     {
-        BootToLevel(5);
+        TestGame.BootToLevel(5);
         Assert.Equal("4", Timer(At<BombItem>(3, 0)));
         Assert.Equal("6", Timer(At<BombItem>(6, 0)));
         SetBoard(new[] { 0, 0 }, (3, D("BombItem", D("ColorIndex", 5, "MaxTime", 2))));
         BombItem bomb = At<BombItem>(3, 0);
 
-        Drop(0);
+        TestGame.Drop(0);
         Assert.Equal("1", Timer(bomb));
         Level.TurnQueue.SetData(D("Size", 3, "Items", new[] { Simple(1, 1) }));
-        Drop(6);
+        TestGame.Drop(6);
 
         Assert.Equal("0", Timer(bomb));
         TestGame.RunUntil(() => Level.CurrentStateName == "LevelFailed", 10f);
@@ -111,13 +79,13 @@ public class ItemTests
     [Fact]
     public void LinksBesideTheBombResetItUnlessScissorsCutThem()
     {
-        BootToLevel(5);
+        TestGame.BootToLevel(5);
         var bomb = (3, D("BombItem", D("ColorIndex", 5, "MaxTime", 3)));
         var around = new[] { (2, D("SimpleItem", Simple(1, 0))), (4, D("SimpleItem", Simple(2, 0))), (9, D("SimpleItem", Simple(0, 1))), (11, D("SimpleItem", Simple(0, 2))) };
         SetBoard(new[] { 0, 3 }, around.Concat(new[] { bomb }).ToArray());
         LinkableItem left = At<LinkableItem>(2, 1);
 
-        Drop(3);
+        TestGame.Drop(3);
 
         Assert.Equal("3", Timer(At<BombItem>(3, 0)));
         Assert.False(left.GetComponent<ItemStateParams>().IsScissorAnimated);
@@ -128,7 +96,7 @@ public class ItemTests
         left = At<LinkableItem>(2, 1);
         LinkableItem right = At<LinkableItem>(4, 1);
 
-        Drop(3);
+        TestGame.Drop(3);
 
         Assert.Equal("2", Timer(At<BombItem>(3, 0)));
         Assert.True(left.GetComponent<ItemStateParams>().IsScissorAnimated);
@@ -138,7 +106,7 @@ public class ItemTests
     [Fact]
     public void ItemsOfTheirColourBreakMirrorsAndTheLastOneCompletesTheLevel()
     {
-        BootToLevel(6);
+        TestGame.BootToLevel(6);
         MirrorChallenge challenge = Level.GetComponent<MirrorChallenge>();
         int broken = GameProgress.Instance.GetAllBrokenMirrorsCount();
         Assert.True(Level.ClearAllMirrors);
@@ -146,19 +114,19 @@ public class ItemTests
         MirrorItem flip = At<MirrorItem>(5, 1);
         Assert.True(flip.IsFlipped);
 
-        int collected = Count(Events.MirrorCollected, () => Drop(1));
+        int collected = Count(Events.MirrorCollected, () => TestGame.Drop(1));
         Assert.Equal(1, collected);
         Assert.Null(At<MirrorItem>(1, 1));
         Assert.Equal(2, challenge.Left);
         Assert.Equal(300 + 90, Level.Score);
         Assert.False(flip.IsFlipped);
 
-        Drop(3);
+        TestGame.Drop(3);
         Assert.Null(At<MirrorItem>(3, 1));
         Assert.True(flip.IsFlipped);
         Assert.Equal("PlayerMove", Level.CurrentStateName);
 
-        Drop(5);
+        TestGame.Drop(5);
 
         Assert.True(flip == null);
         Assert.True(challenge.IsCompleted);
@@ -170,11 +138,11 @@ public class ItemTests
     [Fact]
     public void MirrorsLeftWhenTheTurnsRunOutFailTheLevel()
     {
-        BootToLevel(6);
+        TestGame.BootToLevel(6);
         Level.AddBonusScore(2000);
         Level.TurnsLeft = 1;
 
-        Drop(0);
+        TestGame.Drop(0);
 
         Assert.Equal(3, Level.GetComponent<MirrorChallenge>().Left);
         Assert.Equal("LevelFailed", Level.CurrentStateName);
@@ -183,20 +151,20 @@ public class ItemTests
     [Fact]
     public void LinksOnTreasureBoxesOpenThemAndTheLastOneCompletesTheLevel()
     {
-        BootToLevel(7);
+        TestGame.BootToLevel(7);
         TreasureboxChallenge challenge = Level.GetComponent<TreasureboxChallenge>();
         int opened = GameProgress.Instance.GetAllCollectedTreasureboxesCount();
         TreasureboxItem box = At<TreasureboxItem>(0, 0);
         Assert.Equal(2, challenge.Left);
 
-        Drop(0);
+        TestGame.Drop(0);
         Assert.True(box.IsCollected);
         Assert.Null(At<TreasureboxItem>(0, 0));
         Assert.Equal(1, challenge.Left);
         Assert.Equal(opened + 1, GameProgress.Instance.GetAllCollectedTreasureboxesCount());
         Assert.Equal(300 + 90, Level.Score);
 
-        Drop(2);
+        TestGame.Drop(2);
 
         Assert.Equal(opened + 2, GameProgress.Instance.GetAllCollectedTreasureboxesCount());
         Assert.Equal("LevelComplete", Level.CurrentStateName);
@@ -205,26 +173,26 @@ public class ItemTests
     [Fact]
     public void LinksBesideBroochesAndAcrossDiamondsCollectThem()
     {
-        BootToLevel(8);
+        TestGame.BootToLevel(8);
         BroochChallenge challenge = Level.GetComponent<BroochChallenge>();
         int diamonds = GameProgress.Instance.GetAllCollectedDiamondsCount();
         Assert.Equal(2, challenge.Left);
 
-        Assert.Equal(1, Count(Events.BroochCollected, () => Drop(1)));
+        Assert.Equal(1, Count(Events.BroochCollected, () => TestGame.Drop(1)));
         Assert.Equal(1, challenge.Left);
         Assert.Equal(300 + 300, Level.Score);
 
         List<DiamondType> types = new List<DiamondType>();
         System.Action<TestCollectDiamondEvent> onDiamond = e => types.Add(e.type);
         EventManager.Connect(onDiamond);
-        Drop(3);
+        TestGame.Drop(3);
         Engine.Run(1f);
         EventManager.Disconnect(onDiamond);
         Assert.Contains(DiamondType.White, types);
         Assert.Equal(diamonds + types.Count, GameProgress.Instance.GetAllCollectedDiamondsCount());
         Assert.True(Level.Score >= 600 + 90 + 500);
 
-        Drop(6);
+        TestGame.Drop(6);
 
         Assert.Equal(0, challenge.Left);
         Assert.Equal("LevelComplete", Level.CurrentStateName);
@@ -233,11 +201,11 @@ public class ItemTests
     [Fact]
     public void FullHandMovePlacesADiamondBetweenCells()
     {
-        BootToLevel(0);
+        TestGame.BootToLevel(0);
         SetBoard(new[] { 0, 0 }, (0, D("SimpleItem", Simple(0, 0))));
         Assert.Equal(15 * 17, Level.SmallGrid.Count);
 
-        Assert.Equal(1, Count(Events.FullHandMove, () => Drop(1)));
+        Assert.Equal(1, Count(Events.FullHandMove, () => TestGame.Drop(1)));
 
         TestGame.RunUntil(() => Level.SmallGrid.GetComponentInChildren<DiamondItem>() != null, 5f);
         DiamondItem diamond = Level.SmallGrid.GetComponentInChildren<DiamondItem>();
@@ -248,7 +216,7 @@ public class ItemTests
     [Fact]
     public void HolesAndPipesShapeTheBoardAndTheGhostHatcheryDropsItsRow()
     {
-        BootToLevel(9);
+        TestGame.BootToLevel(9);
         Engine.Frame();
         GridCell hole = Level.Grid[0, 0];
         Assert.False(hole.GetComponent<SpriteRenderer>().enabled);
@@ -257,12 +225,12 @@ public class ItemTests
         Assert.Equal(6, ghosts.Length);
 
         BaseItem first = Level.TurnQueue.Items[0];
-        Release(6);
+        TestGame.Release(6);
         Engine.Run(1f);
         Assert.Equal(first, Level.TurnQueue.Items[0]);
         Assert.Equal(0, Level.TurnIndex);
 
-        Drop(0);
+        TestGame.Drop(0);
 
         Assert.Equal(first, At<SimpleItem>(0, 3));
         int[][] expected = { new[] { 0, 4, 0, 1 }, new[] { 1, 1, 3, 0 }, new[] { 2, 1, 0, 1 }, new[] { 3, 2, 2, 0 }, new[] { 4, 1, 1, 3 }, new[] { 5, 1, 2, 1 } };
@@ -278,7 +246,7 @@ public class ItemTests
     [Fact]
     public void HatcheryRowPushesTheColumnsUpAndTheTopItemHitsTheRoof()
     {
-        BootToLevel(10);
+        TestGame.BootToLevel(10);
         SetBoard(new[] { 1, 1 }, Enumerable.Range(0, 8).Select(r => (r * 7, D("SimpleItem", Simple(r % 4, r % 4)))).ToArray());
         Hatchery hatchery = Level.GetComponentInChildren<Hatchery>();
         Dictionary<string, object>[] row = Enumerable.Range(0, 7).Select(c => c == 0 ? D("SimpleItem", Simple(3, 2)) : D()).ToArray();
@@ -290,7 +258,7 @@ public class ItemTests
         System.Action<LevelHitTheRoofEvent> onHit = e => hits.Add(e.count);
         EventManager.Connect(onHit);
 
-        int bonuses = Count(Events.TimeBonusCollected, () => Drop(5));
+        int bonuses = Count(Events.TimeBonusCollected, () => TestGame.Drop(5));
         EventManager.Disconnect(onHit);
 
         Assert.Equal(new[] { 1 }, hits);

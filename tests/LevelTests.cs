@@ -9,33 +9,6 @@ public class LevelTests
 {
     static LevelManager Level { get { return LevelManager.Instance; } }
 
-    static void BootToLevel(int levelIndex = 0)
-    {
-        TestGame.Boot(firstStart: true);
-        TestGame.RunUntil(() => LevelManager.Instance != null && Level.CurrentStateName == "PlayerMove");
-        if (levelIndex > 0)
-        {
-            GameProgress.Instance.SetLastLevelIndex(levelIndex);
-            GameManager.Instance.GoToMap();
-            TestGame.RunUntil(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME);
-            GameManager.Instance.StartLevel(levelIndex);
-            TestGame.RunUntil(() => LevelManager.Instance != null && Level.CurrentStateName == "PlayerMove");
-        }
-    }
-
-    // Drags the first queued item from its place and releases it over the column's top cell.
-    static void Drop(int column)
-    {
-        Camera camera = LevelCameras.MainCamera;
-        int turn = Level.TurnIndex;
-        Input.SetMousePosition(camera.WorldToScreenPoint(Level.TurnQueue.Items[0].transform.position));
-        Input.SetMouseButton(0, true);
-        Engine.Frame();
-        Input.SetMousePosition(camera.WorldToScreenPoint(Level.Grid.GetCellCenter(column, Level.Grid.Height - 1)));
-        Input.SetMouseButton(0, false);
-        TestGame.RunUntil(() => Level.TurnIndex > turn && Level.CurrentStateName != "TurnEnd");
-    }
-
     static Dictionary<string, object> Item(int color, int symbol)
     {
         return new Dictionary<string, object> { { "ColorIndex", color }, { "SymbolIndex", symbol } };
@@ -59,7 +32,7 @@ public class LevelTests
     [Fact]
     public void LoadsTheFirstLevelFromItsData()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
 
         Assert.Equal("Level001", GameObject.FindGameObjectWithTag("LevelData").name);
         Assert.Equal(7, Level.Grid.Width);
@@ -76,13 +49,13 @@ public class LevelTests
     [Fact]
     public void TakesATurnLinkingBurningAndScoring()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         BaseItem dropped = Level.TurnQueue.Items[0];
         int scoreEvents = 0;
         System.Action counter = () => scoreEvents++;
         EventManager.Connect(Events.StarbarScoreUpdated, counter);
 
-        Drop(0);
+        TestGame.Drop(0);
         EventManager.Disconnect(Events.StarbarScoreUpdated, counter);
 
         Assert.Equal(dropped, At(0, 3));
@@ -101,11 +74,11 @@ public class LevelTests
     [Fact]
     public void FinishesWithTheBronzeScoreAndGoesBackToTheMap()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         Level.AddBonusScore(1000);
         Level.TurnsLeft = 1;
 
-        Drop(3);
+        TestGame.Drop(3);
 
         Assert.Equal("LevelComplete", Level.CurrentStateName);
         Assert.Equal(2, Level.Stars);
@@ -120,13 +93,13 @@ public class LevelTests
     [Fact]
     public void FailsBelowBronzeThenRetriesInPlaceOrLeaves()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         int resets = 0;
         System.Action counter = () => resets++;
         EventManager.Connect(Events.LevelReset, counter);
         SetBoard(new int[0][], 0, 0);
         Level.TurnsLeft = 1;
-        Drop(3);
+        TestGame.Drop(3);
 
         Assert.Equal("LevelFailed", Level.CurrentStateName);
         PopupLevelFailed popup = PopupManager.Instance.GetPopup<PopupLevelFailed>();
@@ -144,7 +117,7 @@ public class LevelTests
 
         SetBoard(new int[0][], 0, 0);
         Level.TurnsLeft = 1;
-        Drop(3);
+        TestGame.Drop(3);
         TestGame.RunUntil(() => PopupManager.Instance.IsAnyPopupOpen());
         popup.OnDone();
         TestGame.RunUntil(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME);
@@ -153,7 +126,7 @@ public class LevelTests
     [Fact]
     public void PauseContinuesOrGivesUp()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         PopupLevelPause popup = PopupManager.Instance.GetPopup<PopupLevelPause>();
 
         Input.PressKey(KeyCode.Escape);
@@ -171,7 +144,7 @@ public class LevelTests
     [Fact]
     public void TimedLevelRunsOutOfTimeAndTakesTimeBonuses()
     {
-        BootToLevel(2);
+        TestGame.BootToLevel(2);
         Assert.Equal(60f, Level.TimeLimit);
         Assert.True(TestGame.Find<TimePanel>().m_timer.activeSelf);
         Engine.Run(1f);
@@ -196,7 +169,7 @@ public class LevelTests
     [Fact]
     public void HeroChallengeShowsItsTargetAndCompletes()
     {
-        BootToLevel(3);
+        TestGame.BootToLevel(3);
         HeroChallenge hero = TestGame.Find<HeroChallenge>();
         Assert.Equal(3000, Level.StarLimitHero);
         Assert.True(TestGame.Find<ChallengeCounter>() != null);
@@ -210,10 +183,10 @@ public class LevelTests
     [Fact]
     public void ColorLinkOnlyTakesTheColours()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         SetBoard(new[] { new[] { 0, 0 } }, 0, 1);
 
-        Drop(1);
+        TestGame.Drop(1);
 
         Assert.Equal(90, Level.Score);
         Assert.True(!At(0, 0).HasColor && At(0, 0).SymbolIndex == 0);
@@ -223,10 +196,10 @@ public class LevelTests
     [Fact]
     public void SymbolLinkOnlyTakesTheSymbols()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         SetBoard(new[] { new[] { 0, 2 } }, 1, 2);
 
-        Drop(1);
+        TestGame.Drop(1);
 
         Assert.Equal(90, Level.Score);
         Assert.True(!At(0, 0).HasSymbol && At(0, 0).ColorIndex == 0);
@@ -236,13 +209,13 @@ public class LevelTests
     [Fact]
     public void BothLinksRemoveTheItemsAndTheOneAboveFalls()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         int[][] cells = new int[8][];
         cells[0] = new[] { 0, 0 };
         cells[7] = new[] { 2, 2 };
         SetBoard(cells, 0, 0);
 
-        Drop(1);
+        TestGame.Drop(1);
 
         Assert.Equal(300, Level.Score);
         Assert.Null(At(1, 0));
@@ -253,10 +226,10 @@ public class LevelTests
     [Fact]
     public void GroupOfThreeScores180()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         SetBoard(new[] { new[] { 0, 0 }, null, new[] { 0, 1 } }, 0, 2);
 
-        Drop(1);
+        TestGame.Drop(1);
 
         Assert.Equal(180, Level.Score);
         Assert.All(new[] { At(0, 0), At(1, 0), At(2, 0) }, x => Assert.False(x.HasColor));
@@ -265,10 +238,10 @@ public class LevelTests
     [Fact]
     public void GroupOfFiveScores450()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         SetBoard(new[] { new[] { 0, 0 }, new[] { 0, 1 }, null, new[] { 0, 3 }, new[] { 0, 4 } }, 0, 2);
 
-        Drop(2);
+        TestGame.Drop(2);
 
         Assert.Equal(450, Level.Score);
         Assert.Equal(5, Enumerable.Range(0, 5).Count(c => At(c, 0) != null && !At(c, 0).HasColor));
@@ -277,7 +250,7 @@ public class LevelTests
     [Fact]
     public void CascadeAfterAFallEarnsTheComboBonus()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         int[][] cells = new int[15][];
         cells[0] = new[] { 0, 0 };
         cells[7] = new[] { 0, 0 };
@@ -285,7 +258,7 @@ public class LevelTests
         cells[1] = new[] { 1, 2 };
         SetBoard(cells, 3, 3);
 
-        Drop(4);
+        TestGame.Drop(4);
 
         Assert.Equal(300 + 90 + 45, Level.Score);
         Assert.False(At(0, 0).HasColor);
@@ -295,10 +268,10 @@ public class LevelTests
     [Fact]
     public void GroupFromEdgeToEdgeEarnsTheBonus()
     {
-        BootToLevel();
+        TestGame.BootToLevel();
         SetBoard(Enumerable.Range(0, 6).Select(c => new[] { 0, c % 2 }).ToArray(), 0, 2);
 
-        Drop(6);
+        TestGame.Drop(6);
 
         Assert.Equal((49 + 7) * 15 + 300, Level.Score);
     }

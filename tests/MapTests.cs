@@ -16,17 +16,14 @@ public class MapTests
         TestGame.Boot(false);
         Engine.Frame();
         progress?.Invoke();
-        TestGame.RunUntil(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && !Popups.IsCurtainOverlayActive());
+        TestGame.RunUntil(() => TestGame.OnMap);
         Engine.Run(2f);
         CloseAll();
     }
 
     static void CloseAll()
     {
-        foreach (PopupBase popup in Object.FindObjectsOfType<PopupBase>().Where(p => p.IsOpened()))
-        {
-            popup.Close();
-        }
+        TestGame.CloseOpenedPopups();
         Engine.Run(1f);
     }
 
@@ -44,10 +41,7 @@ public class MapTests
     static void Tap(int levelIndex)
     {
         Collider collider = Map.SelectableLevels[levelIndex].GetComponent<Collider>();
-        Input.SetMousePosition(SingletonMonoBehaviour<MapScroller>.Instance.MapCamera.WorldToScreenPoint(collider.bounds.center));
-        Input.SetMouseButton(0, true);
-        Engine.Frame();
-        Input.SetMouseButton(0, false);
+        TestGame.Press(SingletonMonoBehaviour<MapScroller>.Instance.MapCamera, collider.bounds.center);
         Engine.Run(1.5f);
     }
 

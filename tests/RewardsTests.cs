@@ -1,9 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Ralriro;
 using UnityEngine;
@@ -14,23 +11,17 @@ using Xunit;
 // Issue 11: daily wheel, star track and rank rewards, treasure hunt, promo packs, gift codes.
 public class RewardsTests : IDisposable
 {
-    readonly GameServer m_server = new GameServer();
+    readonly GameServer m_server;
 
     public RewardsTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-        m_server.Start(url);
+        m_server = TestGame.StartServer();
         Identity.AccountId = "player-1";
     }
 
     public void Dispose()
     {
-        m_server.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        TestGame.StopServer(m_server);
     }
 
     static PopupManager Popups { get { return PopupManager.Instance; } }
@@ -38,24 +29,7 @@ public class RewardsTests : IDisposable
     static void Boot()
     {
         TestGame.Boot(false);
-        Until(() => PromoPackManager.Instance.IsCurrentPackReady);
-    }
-
-    // Frames run while HTTP answers travel on real time.
-    static void Until(Func<bool> condition, int seconds = 30)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!condition() && clock.Elapsed.TotalSeconds < seconds)
-        {
-            Engine.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition(), string.Join(" | ", Engine.Errors.Select(e => e.ToString())));
-    }
-
-    static T Field<T>(object target, string name)
-    {
-        return (T)SceneBuilder.Get(target, name);
+        TestGame.Until(() => PromoPackManager.Instance.IsCurrentPackReady);
     }
 
     [Fact]
@@ -64,7 +38,7 @@ public class RewardsTests : IDisposable
         Boot();
         PopupDailyReward wheel = Popups.GetPopup<PopupDailyReward>();
         Popups.DebugPanel.OnDailyReward();
-        Until(() => Field<Button>(wheel, "m_buttonSpin").gameObject.activeSelf);
+        TestGame.Until(() => TestGame.Field<Button>(wheel, "m_buttonSpin").gameObject.activeSelf);
 
         foreach (bool video in new[] { false, true })
         {
@@ -77,11 +51,11 @@ public class RewardsTests : IDisposable
             {
                 wheel.OnSpin();
             }
-            Until(() => Field<srv.SpinDailyResponse>(wheel, "m_lastResponse") != null && Field<Button>(wheel, "m_buttonSpinVideo").gameObject.activeSelf);
-            var answer = Field<srv.SpinDailyResponse>(wheel, "m_lastResponse");
-            Assert.Equal(answer.winAmount.ToString(), Field<Text>(wheel, "m_rewardText").text);
-            Until(() => Inventory.Instance.HardCoinsCount == coins + answer.winAmount);
-            float angle = 360f - Field<Image>(wheel, "m_wheel").transform.localRotation.eulerAngles.z;
+            TestGame.Until(() => TestGame.Field<srv.SpinDailyResponse>(wheel, "m_lastResponse") != null && TestGame.Field<Button>(wheel, "m_buttonSpinVideo").gameObject.activeSelf);
+            var answer = TestGame.Field<srv.SpinDailyResponse>(wheel, "m_lastResponse");
+            Assert.Equal(answer.winAmount.ToString(), TestGame.Field<Text>(wheel, "m_rewardText").text);
+            TestGame.Until(() => Inventory.Instance.HardCoinsCount == coins + answer.winAmount);
+            float angle = 360f - TestGame.Field<Image>(wheel, "m_wheel").transform.localRotation.eulerAngles.z;
             Assert.InRange((angle - 180f - 72f * answer.spinnerIndex + 720f + 20f) % 360f, 0f, 40f);
             Assert.False(GameProgress.Instance.IsDailyRewardSpinAvailable);
         }
@@ -93,13 +67,13 @@ public class RewardsTests : IDisposable
         Boot();
         bool spun = false;
         GameClient.Instance.SpinDailyReward(false, (error, answer) => spun = true);
-        Until(() => spun);
+        TestGame.Until(() => spun);
         GameProgress.Instance.DailyRewardNextTimeMillis = 0;
         PopupDailyReward wheel = Popups.GetPopup<PopupDailyReward>();
         Popups.DebugPanel.OnDailyReward();
-        Until(() => Field<Button>(wheel, "m_buttonSpin").gameObject.activeSelf);
+        TestGame.Until(() => TestGame.Field<Button>(wheel, "m_buttonSpin").gameObject.activeSelf);
         wheel.OnSpin();
-        Until(() => Popups.GetPopup<PopupGenericError>().IsOpened() && !wheel.IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupGenericError>().IsOpened() && !wheel.IsOpened());
     }
 
     static System.Collections.IEnumerator AfterLevelOnMap(StarTrackManager track, int addedStars)
@@ -120,7 +94,7 @@ public class RewardsTests : IDisposable
     public void StarsGainedMoveThePlayerPastARankWhoseRewardIsClaimed()
     {
         Boot();
-        Until(() => Application.loadedLevelName == GameManager.MAP_SCENE_NAME && StarTrackManager.Instance.gameObject.activeInHierarchy);
+        TestGame.Until(() => Application.loadedLevelName == GameManager.MAP_SCENE_NAME && StarTrackManager.Instance.gameObject.activeInHierarchy);
         GameProgress.Instance.SetLevelStars("Level001", 3);
         GameProgress.Instance.SetLevelStars("Level002", 2);
         GameProgress.Instance.SetLevelStars("Level003", 2);
@@ -128,30 +102,21 @@ public class RewardsTests : IDisposable
         StarTrackManager track = StarTrackManager.Instance;
         int prismatics = Inventory.Instance.GetCountOfPrismatics();
         track.StartCoroutine(AfterLevelOnMap(track, 2));
-        Until(() => track.IsStartrackOpen());
+        TestGame.Until(() => track.IsStartrackOpen());
         Assert.True(RowY("You") < RowY("Rank1"));
 
         PopupFirstRankTutorial tutorial = Popups.GetPopup<PopupFirstRankTutorial>();
-        Until(() => tutorial.IsOpened());
+        TestGame.Until(() => tutorial.IsOpened());
         Assert.True(RowY("You") > RowY("Rank1") && RowY("You") < RowY("Rank2") && RowY("ComingSoon") > RowY("Rank5"));
         tutorial.Close();
         PopupRankReward reward = Popups.GetPopup<PopupRankReward>();
-        Until(() => reward.IsOpened() && !tutorial.IsOpened());
+        TestGame.Until(() => reward.IsOpened() && !tutorial.IsOpened());
         reward.ClaimReward();
         reward.OnBackButtonPress();
-        Until(() => !reward.IsOpened());
+        TestGame.Until(() => !reward.IsOpened());
         Assert.Equal(prismatics + 1, Inventory.Instance.GetCountOfPrismatics());
         Assert.False(track.HasPassedRank(7, 11));
         Assert.True(track.HasPassedRank(7, 12));
-    }
-
-    static void Tap(GameObject target)
-    {
-        Input.SetMousePosition(Camera.main.WorldToScreenPoint(target.GetComponent<Collider>().bounds.center));
-        Input.SetMouseButton(0, true);
-        Engine.Frame();
-        Input.SetMouseButton(0, false);
-        Engine.Frame();
     }
 
     // Branch 1 starts the given seconds ago, one level per 120 s, an expired level is off.
@@ -163,12 +128,12 @@ public class RewardsTests : IDisposable
             new GameConfig.LevelsBranchParams { StartDateUtc = DateTime.UtcNow.AddSeconds(-secondsAgo), disableIfExpired = true, levelPeriodSeconds = 120 }
         });
         GameManager.Instance.GoToMap();
-        Until(() => TreasureHuntManager.Instance != null && !Popups.CurtainOverlay.gameObject.activeSelf);
+        TestGame.Until(() => TreasureHuntManager.Instance != null && !Popups.CurtainOverlay.gameObject.activeSelf);
         PopupTreasureHunt announcement = Popups.GetPopup<PopupTreasureHunt>();
-        Until(() => announcement.IsOpened());
-        Assert.Contains("treasure hunt", Field<Text>(announcement, "m_description").text);
+        TestGame.Until(() => announcement.IsOpened());
+        Assert.Contains("treasure hunt", TestGame.Field<Text>(announcement, "m_description").text);
         announcement.Close();
-        Until(() => !announcement.IsOpened());
+        TestGame.Until(() => !announcement.IsOpened());
     }
 
     [Fact]
@@ -179,27 +144,27 @@ public class RewardsTests : IDisposable
         TreasureHuntStarted(10);
         TreasureHuntChest chest = TreasureHuntManager.Instance.Chests[0];
         Assert.True(chest.gameObject.activeSelf);
-        Tap(chest.gameObject);
+        TestGame.Tap(Camera.main, chest.GetComponent<Collider>().bounds.center);
         PopupLevelInfo info = Popups.GetPopup<PopupLevelInfo>();
-        Until(() => info.IsOpened());
+        TestGame.Until(() => info.IsOpened());
         Assert.Equal(1, GameManager.Instance.CurrentLevelsBranchIndex);
         info.OnPlay();
-        Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentStateName == "PlayerMove" && !Popups.IsCurtainOverlayActive());
+        TestGame.Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentStateName == "PlayerMove" && !Popups.IsCurtainOverlayActive());
         Assert.Equal("TreasureHunt001", GameManager.Instance.CurrentLevelDataName);
         LevelManager.Instance.DebugLevelComplete(3, 0);
-        Until(() => Popups.GetPopup<PopupLevelComplete>().IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupLevelComplete>().IsOpened());
         Popups.GetPopup<PopupLevelComplete>().OnBackButtonPress();
 
         PopupFirstRankTutorial tutorial = Popups.GetPopup<PopupFirstRankTutorial>();
-        Until(() => tutorial.IsOpened(), 60);
+        TestGame.Until(() => tutorial.IsOpened(), 60);
         chest = TreasureHuntManager.Instance.Chests[0];
         Assert.Equal(new[] { "StarFull", "StarFull", "StarFull" }, chest.GetComponentsInChildren<MapStar>().Select(s => s.renderer.sharedMaterial.name));
         Assert.True(RowY("You") > RowY("Rank1"));
         Assert.Equal("6", TestGame.Find<StarsCounter>().GetComponent<Text>().text);
         tutorial.Close();
-        Until(() => Popups.GetPopup<PopupRankReward>().IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupRankReward>().IsOpened());
         Popups.GetPopup<PopupRankReward>().ClaimReward();
-        Until(() => GameManager.Instance.MapEvents.Count == 0);
+        TestGame.Until(() => GameManager.Instance.MapEvents.Count == 0);
     }
 
     [Fact]
@@ -221,15 +186,15 @@ public class RewardsTests : IDisposable
         Assert.False(promo.IsCurrentPackStarted);
         Popups.DebugPanel.OnPromoPack();
         PopupPromoPack popup = Popups.GetPopup<PopupPromoPack>();
-        Until(() => popup.IsOpened());
+        TestGame.Until(() => popup.IsOpened());
         Assert.True(promo.IsCurrentPackStarted);
-        Assert.Equal("Starter Pack", Field<Text>(popup, "m_title").text);
-        Assert.Equal(4, Field<RawImage>(popup, "m_image").texture.width);
+        Assert.Equal("Starter Pack", TestGame.Field<Text>(popup, "m_title").text);
+        Assert.Equal(4, TestGame.Field<RawImage>(popup, "m_image").texture.width);
         Engine.Run(1.1f);
         Assert.True(Popups.PromoPackButton.gameObject.activeSelf);
 
         popup.OnBuy();
-        Until(() => Popups.GetPopup<PopupShop>().IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupShop>().IsOpened());
         EventManager.SendEvent(new EventCoinsPurchased { m_productId = promo.Config.itemProductId });
         Assert.False(promo.IsCurrentPackReady);
         Engine.Run(1.1f);
@@ -270,7 +235,7 @@ public class RewardsTests : IDisposable
         Assert.False(gift.HasToShowGiftCodeDialog(5));
         string code = null;
         gift.Redeem((error, c) => code = c);
-        Until(() => code != null);
+        TestGame.Until(() => code != null);
         string installId = PlayerPrefs.GetString(GiftCodeHandler.KeyInstallId);
         byte[] hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(installId + "/" + gift.CodeType));
         Assert.Equal(Convert.ToHexString(hash, 0, 4), code);

@@ -1,11 +1,7 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using Ralriro;
 using TwitterKit;
 using UnityEngine;
@@ -17,31 +13,25 @@ using Xunit;
 // against the stand-in game server on a free loopback port.
 public class SettingsTests : IDisposable
 {
-    readonly GameServer m_server = new GameServer();
+    readonly GameServer m_server;
 
     static PopupManager Popups { get { return PopupManager.Instance; } }
 
     public SettingsTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-        m_server.Start(url);
+        m_server = TestGame.StartServer();
     }
 
     public void Dispose()
     {
-        m_server.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        TestGame.StopServer(m_server);
         Environment.SetEnvironmentVariable("GAME_BUILD_TYPE", null);
     }
 
     static void ToMap(string prefsFile = null)
     {
         TestGame.Boot(false, prefsFile);
-        Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && !Popups.IsCurtainOverlayActive());
+        TestGame.Until(() => TestGame.OnMap);
         Engine.Run(3f);
         CloseAll();
     }
@@ -49,37 +39,24 @@ public class SettingsTests : IDisposable
     // The map may announce something of its own (treasure hunt, promo ...) first.
     static void CloseAll()
     {
-        Until(() =>
+        TestGame.Until(() =>
         {
             Popups.CloseAllPopups();
             return !Popups.IsAnyPopupOpen();
         });
     }
 
-    // Frames run while HTTP answers travel on real time.
-    static void Until(Func<bool> condition)
-    {
-        var watch = Stopwatch.StartNew();
-        while (!condition() && watch.Elapsed.TotalSeconds < 30)
-        {
-            Engine.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition(), "not reached in " + Engine.ActiveScene + "; open: " + string.Join(", ", Engine.AllObjects.Where(o => o.activeInHierarchy && o.GetComponent<PopupBase>() != null).Select(o => o.name))
-            + "; engine errors: " + string.Join(" | ", Engine.Errors.Select(e => e.Message)));
-    }
-
     static T Open<T>() where T : PopupBase
     {
         T popup = Popups.GetPopup<T>();
         popup.Open();
-        Until(() => ((FSM)SceneBuilder.Get(popup, "m_fsm")).CurrentStateName == "Opened");
+        TestGame.Until(() => TestGame.Opened(popup));
         return popup;
     }
 
     static bool IsOpened<T>() where T : PopupBase
     {
-        return ((FSM)SceneBuilder.Get(Popups.GetPopup<T>(), "m_fsm")).CurrentStateName == "Opened";
+        return TestGame.Opened(Popups.GetPopup<T>());
     }
 
     static string Text(Component owner, string field)
@@ -99,7 +76,7 @@ public class SettingsTests : IDisposable
         Assert.False(Fabric.FabricManager.Instance.GetComponentByName("FabricAudio_Sfx").Mute);
         Assert.True(((GameObject)SceneBuilder.Get(music.GetComponent<MuteButton>(), "m_iconOff")).activeSelf);
         settings.HowToPlay();
-        Until(() => IsOpened<PopupCredits>());
+        TestGame.Until(() => IsOpened<PopupCredits>());
         Assert.StartsWith("How to play", Text(Popups.GetPopup<PopupCredits>(), "m_text"));
         Popups.GetPopup<PopupCredits>().Close();
 
@@ -122,13 +99,13 @@ public class SettingsTests : IDisposable
     {
         ToMap();
         Open<PopupAppRator>().OnFeedback();
-        Until(() => IsOpened<PopupFeedback>());
+        TestGame.Until(() => IsOpened<PopupFeedback>());
         PopupFeedback feedback = Popups.GetPopup<PopupFeedback>();
         ((Text)SceneBuilder.Get(feedback, "m_textFeedback")).text = "More levels please";
         feedback.OnSend();
 
         var players = (IDictionary)typeof(GameServer).GetField("m_players", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_server);
-        Until(() => players.Values.Cast<object>().Any(p => ((System.Collections.Generic.List<string>)p.GetType().GetField("feedback").GetValue(p)).Contains("More levels please")));
+        TestGame.Until(() => players.Values.Cast<object>().Any(p => ((System.Collections.Generic.List<string>)p.GetType().GetField("feedback").GetValue(p)).Contains("More levels please")));
         GameProgress.Instance.SetLastLevelIndex(40);
         Assert.False(GameProgress.Instance.HasToShowAppRater());
     }
@@ -179,10 +156,10 @@ public class SettingsTests : IDisposable
 
         GameProgress.Instance.SetLastLevelIndex(4);
         GameManager.Instance.StartLevel(4);
-        Until(() => LevelManager.Instance != null && Engine.ActiveScene == GameManager.LEVEL_SCENE_NAME);
+        TestGame.Until(() => LevelManager.Instance != null && Engine.ActiveScene == GameManager.LEVEL_SCENE_NAME);
         Engine.Run(2f);
         Popups.DebugPanel.ThreeStarLevel();
-        Until(() => FlurryManager.Instance.LoggedEvents.Any(e => e.Key == "level_complete"));
+        TestGame.Until(() => FlurryManager.Instance.LoggedEvents.Any(e => e.Key == "level_complete"));
         Assert.Equal("Level005", FlurryManager.Instance.LoggedEvents.Last(e => e.Key == "level_complete").Value["level_data_name"]);
         Assert.Contains("level_complete", Analytics.Logged);
         Assert.Equal(adjusted + 1, Hatch.ServiceAdjust.Tracked.Count(e => e == AppTrack.Event.AdjustPlayed5GameCounter));
@@ -195,13 +172,13 @@ public class SettingsTests : IDisposable
         Assert.True(Hatch.ServiceAds.Deliver(PopupMainMenuPromo.Placement));
         Assert.False(Hatch.ServiceAds.Deliver("OtherPlacement"));
         PopupMainMenuPromo promo = Popups.GetPopup<PopupMainMenuPromo>();
-        Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && IsOpened<PopupMainMenuPromo>());
+        TestGame.Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && IsOpened<PopupMainMenuPromo>());
         Assert.Equal(320, ((RawImage)SceneBuilder.Get(promo, "m_rawImage")).texture.width);
         Assert.Equal("MainMenuPopup Impression", Hatch.ServiceAds.Tracked.Last());
 
         promo.HandleAdClick();
         Assert.Equal("MainMenuPopup Click", Hatch.ServiceAds.Tracked.Last());
-        Until(() => !promo.IsOpened());
+        TestGame.Until(() => !promo.IsOpened());
         Assert.Null(((RawImage)SceneBuilder.Get(promo, "m_rawImage")).texture);
         Assert.False(promo.ShowAd());
     }
@@ -219,7 +196,7 @@ public class SettingsTests : IDisposable
         Assert.Equal(100.0, Social.Achievements["sendlife"]);
 
         Social.localUser.SignOut();
-        Until(() => !services.IsOpened());
+        TestGame.Until(() => !services.IsOpened());
         Popups.DebugPanel.ServerResetAchievements();
         Assert.Empty(Social.Achievements);
     }
@@ -260,10 +237,10 @@ public class SettingsTests : IDisposable
         CloseAll();
         Open<PopupCytavikNews>();
         Open<PopupSettings>().AlbumGiveaway();
-        Until(() => !Popups.GetPopup<PopupCytavikNews>().IsOpened() && IsOpened<PopupAlbumGiveaway>());
+        TestGame.Until(() => !Popups.GetPopup<PopupCytavikNews>().IsOpened() && IsOpened<PopupAlbumGiveaway>());
         PopupAlbumGiveaway album = Popups.GetPopup<PopupAlbumGiveaway>();
         album.OnClaim();
-        Until(() => Text(album, "m_code").Length > 0);
+        TestGame.Until(() => Text(album, "m_code").Length > 0);
         Assert.Equal(GiftCodeHandler.Instance.Code, Text(album, "m_code"));
         Assert.False(((Button)SceneBuilder.Get(album, "m_buttonClaim")).gameObject.activeSelf);
     }
@@ -273,7 +250,7 @@ public class SettingsTests : IDisposable
     {
         Environment.SetEnvironmentVariable("GAME_BUILD_TYPE", "debug");
         TestGame.Boot(true);
-        Until(() => Engine.ActiveScene == GameManager.LEVEL_SCENE_NAME && !Popups.IsCurtainOverlayActive());
+        TestGame.Until(() => Engine.ActiveScene == GameManager.LEVEL_SCENE_NAME && !Popups.IsCurtainOverlayActive());
         DebugPanel panel = Popups.DebugPanel;
         Input.PressKey(KeyCode.P);
         Engine.Frame();
@@ -282,14 +259,14 @@ public class SettingsTests : IDisposable
         StringAssert(panel, "Lives      " + Inventory.Instance.LivesCount);
 
         panel.OnLevelPause();
-        Until(() => IsOpened<PopupLevelPause>());
+        TestGame.Until(() => IsOpened<PopupLevelPause>());
         Popups.GetPopup<PopupLevelPause>().OnContinue();
         panel.ServerGetStatus();
-        Until(() => Text(panel, "m_serverOutput").Contains("\"coins\""));
+        TestGame.Until(() => Text(panel, "m_serverOutput").Contains("\"coins\""));
         panel.Map();
-        Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME);
+        TestGame.Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME);
         panel.OnShop();
-        Until(() => IsOpened<PopupShop>());
+        TestGame.Until(() => IsOpened<PopupShop>());
 
         Input.PressKey(KeyCode.P);
         Engine.Frame();
@@ -299,6 +276,6 @@ public class SettingsTests : IDisposable
 
     static void StringAssert(DebugPanel panel, string part)
     {
-        Until(() => Text(panel, "m_inventory").Contains(part));
+        TestGame.Until(() => Text(panel, "m_inventory").Contains(part));
     }
 }

@@ -1,9 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Ralriro;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -13,43 +9,20 @@ using Xunit;
 // Lives, coins and the shop on the map, against the stand-in game server on a free loopback port.
 public class ShopTests : IDisposable
 {
-    readonly GameServer m_server = new GameServer();
+    readonly GameServer m_server;
 
     static PopupManager Popups { get { return PopupManager.Instance; } }
 
     public ShopTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-        m_server.Start(url);
+        m_server = TestGame.StartServer();
         TestGame.Boot(false);
-        Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && !Popups.IsCurtainOverlayActive() && !Popups.IsAnyPopupOpen());
+        TestGame.Until(() => TestGame.OnMap && !Popups.IsAnyPopupOpen());
     }
 
     public void Dispose()
     {
-        m_server.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
-    }
-
-    // Frames run while HTTP answers travel on real time.
-    static void Until(Func<bool> condition)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!condition() && clock.Elapsed.TotalSeconds < 30)
-        {
-            Engine.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition(), string.Join(" | ", Engine.Errors.Select(e => e.ToString())));
-    }
-
-    static bool Opened(PopupBase popup)
-    {
-        return ((FSM)SceneBuilder.Get(popup, "m_fsm")).CurrentStateName == "Opened";
+        TestGame.StopServer(m_server);
     }
 
     static string Hud(string name)
@@ -57,17 +30,11 @@ public class ShopTests : IDisposable
         return Popups.HudTop.GetComponentsInChildren<Text>(true).First(t => t.name == name).text;
     }
 
-    static void SetServerCoins(int coins)
-    {
-        GameClient.Instance.DebugPlayerSetCoins(coins);
-        Until(() => Inventory.Instance.HardCoinsCount == coins);
-    }
-
     static PopupShop OpenShop()
     {
         Popups.HudTop.OpenShop();
         PopupShop shop = Popups.GetPopup<PopupShop>();
-        Until(() => Opened(shop));
+        TestGame.Until(() => TestGame.Opened(shop));
         return shop;
     }
 
@@ -75,12 +42,12 @@ public class ShopTests : IDisposable
     public void AFailedLevelCostsALifeThatTheHudCountsDownAndQRefills()
     {
         GameManager.Instance.StartLevel(0);
-        Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentStateName == "PlayerMove");
+        TestGame.Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentStateName == "PlayerMove");
         LevelManager.Instance.DebugLevelFailed();
-        Until(() => Popups.GetPopup<PopupLevelFailed>().IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupLevelFailed>().IsOpened());
         Assert.Equal(2, Inventory.Instance.LivesCount);
         Popups.GetPopup<PopupLevelFailed>().OnDone();
-        Until(() => Engine.ActiveScene == GameManager.MAP_SCENE_NAME && !Popups.IsCurtainOverlayActive());
+        TestGame.Until(() => TestGame.OnMap);
 
         Assert.Equal("2", Hud("Lives"));
         Assert.Matches("^09:[0-5][0-9]$", Hud("LifeTimer"));
@@ -96,49 +63,46 @@ public class ShopTests : IDisposable
         Inventory.Instance.SpendLives(3);
         SelectableLevel level = UnityEngine.Object.FindObjectsOfType<SelectableLevel>().First(l => l.name == "Level1");
         Camera camera = UnityEngine.Object.FindObjectsOfType<Camera>().Where(c => (c.cullingMask & (1 << 15)) != 0).OrderByDescending(c => c.depth).First();
-        Input.SetMousePosition(camera.WorldToScreenPoint(level.GetComponent<Collider>().bounds.center));
-        Input.SetMouseButton(0, true);
-        Engine.Frame();
-        Input.SetMouseButton(0, false);
+        TestGame.Press(camera, level.GetComponent<Collider>().bounds.center);
         PopupOutOfHearts popup = Popups.GetPopup<PopupOutOfHearts>();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         Assert.Equal("Out of hearts!", popup.GetComponentsInChildren<Text>().First(t => t.name == "m_title").text);
 
         popup.OnRefill();
-        Until(() => Popups.GetPopup<PopupLevelInfo>().IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupLevelInfo>().IsOpened());
         Assert.False(popup.IsOpened());
         Assert.Equal(3, Inventory.Instance.LivesCount);
         Assert.Equal(1000 - 12, Inventory.Instance.HardCoinsCount);
 
         Inventory.Instance.SpendLives(1);
         Popups.HudTop.OpenLifeShop();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         Assert.Equal("Refill your hearts", popup.GetComponentsInChildren<Text>().First(t => t.name == "m_title").text);
         popup.OnClose();
-        Until(() => !popup.IsOpened());
+        TestGame.Until(() => !popup.IsOpened());
         Assert.Equal(2, Inventory.Instance.LivesCount);
     }
 
     [Fact]
     public void NotEnoughCoinsOffersTheMostPopularPackThenTheShop()
     {
-        SetServerCoins(3);
+        TestGame.SetServerCoins(3);
         Inventory.Instance.SpendLives(1);
         Popups.HudTop.OpenLifeShop();
         PopupOutOfHearts popup = Popups.GetPopup<PopupOutOfHearts>();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         popup.OnRefill();
         PopupNotEnoughCoins notEnough = Popups.GetPopup<PopupNotEnoughCoins>();
-        Until(() => Opened(notEnough));
+        TestGame.Until(() => TestGame.Opened(notEnough));
         var texts = notEnough.GetComponentsInChildren<Text>().Select(t => t.text).ToList();
         Assert.Contains("You need 9 more coins.", texts);
         Assert.Contains("Bag of Gems", texts);
 
         notEnough.OnShop();
-        Until(() => Popups.GetPopup<PopupShop>().IsOpened() && !notEnough.IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupShop>().IsOpened() && !notEnough.IsOpened());
         Popups.GetPopup<PopupShop>().OnClose();
-        Until(() => !Popups.GetPopup<PopupShop>().IsOpened());
-        Assert.True(Opened(popup));
+        TestGame.Until(() => !Popups.GetPopup<PopupShop>().IsOpened());
+        Assert.True(TestGame.Opened(popup));
         Assert.Equal(3, Inventory.Instance.HardCoinsCount);
         Assert.Equal(2, Inventory.Instance.LivesCount);
     }
@@ -150,9 +114,9 @@ public class ShopTests : IDisposable
         Inventory.Instance.SpendLives(1);
         Popups.HudTop.OpenLifeShop();
         PopupOutOfHearts popup = Popups.GetPopup<PopupOutOfHearts>();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         popup.OnRefill();
-        Until(() => Popups.GetPopup<PopupGenericError>().IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupGenericError>().IsOpened());
         GameClient.Instance.IsFailBuyItem = false;
         Assert.Equal(2, Inventory.Instance.LivesCount);
         Assert.Equal(1000, Inventory.Instance.HardCoinsCount);
@@ -161,15 +125,15 @@ public class ShopTests : IDisposable
     [Fact]
     public void ABuyAnsweredAfterThePopupClosedIsCancelledAndRefunded()
     {
-        SetServerCoins(100);
+        TestGame.SetServerCoins(100);
         PopupExtraBoosterOrTurns popup = Popups.GetPopup<PopupExtraBoosterOrTurns>();
         popup.UpdateModel(0, true);
         popup.Open();
-        Until(() => Opened(popup));
+        TestGame.Until(() => TestGame.Opened(popup));
         popup.OnBuy();
         popup.Close();
-        Until(() => Inventory.Instance.HardCoinsCount != 100);
-        Until(() => Inventory.Instance.HardCoinsCount == 100);
+        TestGame.Until(() => Inventory.Instance.HardCoinsCount != 100);
+        TestGame.Until(() => Inventory.Instance.HardCoinsCount == 100);
         Assert.Equal(0, Inventory.Instance.GetCountOfPrismatics());
     }
 
@@ -186,7 +150,7 @@ public class ShopTests : IDisposable
         GameClient.OnPlayerStatusUpdate += count;
         PaymentService.Product pack = PaymentManager.Instance.PaymentService.Catalog.First(p => p.ProductId == "starterpack");
         shop.InstantiateStandaloneProductButton(pack, shop.transform).GetComponent<ProductButtonBase>().OnBuy();
-        Until(() => !shop.IsOpened());
+        TestGame.Until(() => !shop.IsOpened());
         GameClient.OnPlayerStatusUpdate -= count;
         Assert.Equal(1, statusUpdates);
         Assert.Equal(3, Inventory.Instance.GetCountOfPrismatics());
@@ -201,7 +165,7 @@ public class ShopTests : IDisposable
         PopupShop shop = OpenShop();
         PaymentService.Product pack = PaymentManager.Instance.PaymentService.Catalog.First(p => p.ProductId == "starterpack");
         shop.InstantiateStandaloneProductButton(pack, shop.transform).GetComponent<ProductButtonBase>().OnBuy();
-        Until(() => Popups.GetPopup<PopupGenericError>().IsOpened());
+        TestGame.Until(() => Popups.GetPopup<PopupGenericError>().IsOpened());
         Engine.Run(1f);
         Assert.True(shop.IsOpened());
         Assert.Equal(0, Inventory.Instance.GetCountOfPrismatics());
@@ -211,11 +175,11 @@ public class ShopTests : IDisposable
     [Fact]
     public void TheHudCoinCounterFollowsThePlayerStatusUnlessFrozen()
     {
-        SetServerCoins(77);
+        TestGame.SetServerCoins(77);
         Engine.Frame();
         Assert.Equal("77", Hud("Coins"));
         EventManager.SendSimpleEvent(Events.CoinsCounterFreeze);
-        SetServerCoins(80);
+        TestGame.SetServerCoins(80);
         Engine.Frame();
         Assert.Equal("77", Hud("Coins"));
         EventManager.SendSimpleEvent(Events.CoinsCounterUnfreeze);

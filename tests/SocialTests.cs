@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Ralriro;
 using srv;
 using Messages = srv.Messages;
@@ -16,16 +12,11 @@ using Xunit;
 // Friends, leaderboards, mailbox, hearts and brags; a second player acts on the stand-in server with its own token.
 public class SocialTests : IDisposable
 {
-    readonly GameServer m_server = new GameServer();
+    readonly GameServer m_server;
 
     public SocialTests()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
-        m_server.Start(url);
+        m_server = TestGame.StartServer();
         Identity.AccountId = "player-1";
         FB.Friends.Clear();
         FB.Logout();
@@ -33,8 +24,7 @@ public class SocialTests : IDisposable
 
     public void Dispose()
     {
-        m_server.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
+        TestGame.StopServer(m_server);
         Identity.AccountId = "player-1";
         FB.Friends.Clear();
     }
@@ -46,30 +36,18 @@ public class SocialTests : IDisposable
         Engine.Frame();
     }
 
-    // Frames run while HTTP answers travel on real time.
-    static void Until(Func<bool> condition)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!condition() && clock.Elapsed.TotalSeconds < 20)
-        {
-            Engine.Frame();
-            Thread.Sleep(1);
-        }
-        Assert.True(condition(), string.Join(" | ", Engine.Errors.Select(e => e.GetType().Name + ": " + e.Message).Distinct()));
-    }
-
     // What the player with this account does on the server, through the game's client; returns its server id.
     static string As(string account, Action<Action<GameRequestError, Messages>> act = null)
     {
         Identity.AccountId = account;
         string id = null;
         GameClient.Instance.PlayerStatus((e, s) => id = s.rawCytavikAccountId);
-        Until(() => id != null);
+        TestGame.Until(() => id != null);
         if (act != null)
         {
             bool done = false;
             act((e, m) => done = e == GameRequestError.Ok);
-            Until(() => done);
+            TestGame.Until(() => done);
         }
         Identity.AccountId = "player-1";
         return id;
@@ -87,7 +65,7 @@ public class SocialTests : IDisposable
         FB.Friends[id] = name;
         var refreshed = Record<SocialFriendsRefreshed>();
         SocialFriends.Instance.Connect();
-        Until(() => refreshed.Count > 0);
+        TestGame.Until(() => refreshed.Count > 0);
     }
 
     static PopupMessages OpenMessages(PopupMessages.MessagesMode mode)
@@ -102,7 +80,7 @@ public class SocialTests : IDisposable
     static T Row<T>(string name) where T : Component
     {
         T row = null;
-        Until(() => (row = Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>())
+        TestGame.Until(() => (row = Engine.AllObjects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>())
             .FirstOrDefault(r => r != null && r.GetComponentsInChildren<Text>().Any(t => t.text == name))) != null);
         return row;
     }
@@ -130,7 +108,7 @@ public class SocialTests : IDisposable
 
         var restored = Record<SocialNetworkIsConnected>();
         Boot(false, prefs);
-        Until(() => SocialFriends.Instance.AllFriends != null && SocialFriends.Instance.AllFriends.Count > 0);
+        TestGame.Until(() => SocialFriends.Instance.AllFriends != null && SocialFriends.Instance.AllFriends.Count > 0);
         Assert.True(restored.Single().IsSuccess);
 
         var disconnected = Record<SocialNetworkDisconnected>();
@@ -178,7 +156,7 @@ public class SocialTests : IDisposable
         Assert.Equal(40, ranks.Last().Leaderboard.Scores.Single().Score);
 
         LevelManager.Instance.DebugLevelComplete(2, 0);
-        Until(() => GameProgress.Instance.LastLevelIndex == 1);
+        TestGame.Until(() => GameProgress.Instance.LastLevelIndex == 1);
         int score = LevelManager.Instance.Score;
         var mine = LeaderboardManager.Instance.GetLeaderboard("Level001").Scores.Single();
         Assert.True(mine.IsPlayer && mine.Score == score);
@@ -229,10 +207,10 @@ public class SocialTests : IDisposable
         OpenMessages(PopupMessages.MessagesMode.Inbox);
         MessageItem heart = Row<MessageItem>("sent you a heart!");
         heart.AcceptHeart();
-        Until(() => Inventory.Instance.LivesCount == lives + 1);
+        TestGame.Until(() => Inventory.Instance.LivesCount == lives + 1);
         Assert.False(Shows(heart, "Gift back"));
         Row<MessageItem>("asks you for a heart.").AcceptHeartRequest();
-        Until(() => MailboxManager.Instance.Inbox.Count == 0);
+        TestGame.Until(() => MailboxManager.Instance.Inbox.Count == 0);
         PopupManager.Instance.GetPopup<PopupMessages>().Close();
         Engine.Run(1f);
 
@@ -240,10 +218,10 @@ public class SocialTests : IDisposable
         OpenMessages(PopupMessages.MessagesMode.Inbox);
         heart = Row<MessageItem>("sent you a heart!");
         heart.AcceptHeart();
-        Until(() => Shows(heart, "Gift back"));
+        TestGame.Until(() => Shows(heart, "Gift back"));
         Assert.Equal(lives + 2, Inventory.Instance.LivesCount);
         heart.GiftBackHeart();
-        Until(() => MailboxManager.Instance.Sent.Count == 1);
+        TestGame.Until(() => MailboxManager.Instance.Sent.Count == 1);
         PopupManager.Instance.GetPopup<PopupMessages>().Close();
         Engine.Run(1f);
 
@@ -256,11 +234,11 @@ public class SocialTests : IDisposable
         popup.OnSend();
         Engine.Run(1f);
         OpenMessages(PopupMessages.MessagesMode.RequestHearts).OnSend();
-        Until(() => MailboxManager.Instance.Sent.Count == 3);
+        TestGame.Until(() => MailboxManager.Instance.Sent.Count == 3);
 
         Identity.AccountId = "player-2";
         GameClient.Instance.PlayerStatus();
-        Until(() => MailboxManager.Instance.Inbox.Count == 3);
+        TestGame.Until(() => MailboxManager.Instance.Inbox.Count == 3);
         Assert.Equal(new[] { "SEND_HEART", "SEND_HEART", "REQUEST_HEART" }, MailboxManager.Instance.Inbox.Select(m => m.messageType));
         Assert.All(MailboxManager.Instance.Inbox, m => Assert.Equal(me, m.senderId));
     }
@@ -273,7 +251,7 @@ public class SocialTests : IDisposable
         Identity.AccountId = "player-2";
         bool done = false;
         GameClient.Instance.SubmitLevelProgress(1, "", progress, (e, s) => done = true);
-        Until(() => done);
+        TestGame.Until(() => done);
         string bobId = null;
         for (int i = 0; i < bragCount; i++)
         {
@@ -291,10 +269,10 @@ public class SocialTests : IDisposable
         OpenMessages(PopupMessages.MessagesMode.Inbox);
 
         Row<MessageBragItem>("Bob").AcceptBrag();
-        Until(() => PopupManager.Instance.GetPopup<PopupLevelBrief>().IsOpened());
+        TestGame.Until(() => PopupManager.Instance.GetPopup<PopupLevelBrief>().IsOpened());
         Assert.Equal(5000, GameManager.Instance.CurrentBrag.opponentScore);
         Assert.Equal(bobId, GameManager.Instance.CurrentBrag.opponentId);
-        Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentStateName == "PlayerMove");
+        TestGame.Until(() => LevelManager.Instance != null && LevelManager.Instance.CurrentStateName == "PlayerMove");
         Assert.Equal("Level001", GameManager.Instance.CurrentLevelDataName);
         Assert.Equal("5000", UnityEngine.Object.FindObjectOfType<ChallengeCounter>().GetComponentInChildren<SpriteFontText>().Text);
         Assert.Empty(MailboxManager.Instance.Inbox);
@@ -308,7 +286,7 @@ public class SocialTests : IDisposable
         OpenMessages(PopupMessages.MessagesMode.Inbox);
 
         Row<MessageBragItem>("Bob").DeclineBrag();
-        Until(() => MailboxManager.Instance.Inbox.Count == 1);
+        TestGame.Until(() => MailboxManager.Instance.Inbox.Count == 1);
         Inventory.Instance.SpendLives(Inventory.Instance.LivesCount);
         Row<MessageBragItem>("Bob").AcceptBrag();
         Engine.Run(1f);
