@@ -6,15 +6,8 @@ public class BroochChallenge : LevelChallenge
         get { return LevelManager.Instance.TargetBroochesCount; }
     }
 
-    protected override void Awake()
+    protected override Events? CollectedEvent
     {
-        base.Awake();
-        EventManager.Connect(Events.BroochCollected, Collected);
-    }
-
-    protected override void OnDestroy()
-    {
-        EventManager.Disconnect(Events.BroochCollected, Collected);
-        base.OnDestroy();
+        get { return Events.BroochCollected; }
     }
 }

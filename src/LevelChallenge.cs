@@ -14,14 +14,25 @@ public abstract class LevelChallenge : MonoBehaviour
 
     protected abstract int Target { get; }
 
-    protected virtual void Awake()
+    // The event an item sends when it is collected, if it sends one.
+    protected virtual Events? CollectedEvent { get { return null; } }
+
+    private void Awake()
     {
         EventManager.Connect(Events.LevelDataLoaded, OnLevelDataLoaded);
+        if (CollectedEvent.HasValue)
+        {
+            EventManager.Connect(CollectedEvent.Value, Collected);
+        }
     }
 
-    protected virtual void OnDestroy()
+    private void OnDestroy()
     {
         EventManager.Disconnect(Events.LevelDataLoaded, OnLevelDataLoaded);
+        if (CollectedEvent.HasValue)
+        {
+            EventManager.Disconnect(CollectedEvent.Value, Collected);
+        }
     }
 
     private void OnLevelDataLoaded()

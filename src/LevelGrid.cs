@@ -38,6 +38,12 @@ public class LevelGrid : MonoBehaviour, IDictionarySerializable
         return column >= 0 && column < m_width && row >= 0 && row < m_height ? this[column, row] : null;
     }
 
+    // The column under a world x (may lie outside the grid).
+    public int ColumnAt(float x)
+    {
+        return Mathf.FloorToInt((x - transform.position.x) / m_cellSize);
+    }
+
     public Vector3 GetCellCenter(int index)
     {
         return GetCellCenter(index % m_width, index / m_width);

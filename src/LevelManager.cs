@@ -113,7 +113,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
         get { return Score >= StarLimitGold ? 3 : (Score >= StarLimitSilver ? 2 : (Score >= StarLimitBronze ? 1 : 0)); }
     }
 
-    private static LevelData CurrentLevelData
+    internal static LevelData CurrentLevelData
     {
         get { return GameObject.FindGameObjectWithTag("LevelData").GetComponent<LevelData>(); }
     }
@@ -323,7 +323,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager, SingletonPolicy
         first.transform.position = point;
         if (Input.GetMouseButtonUp(0))
         {
-            int column = Mathf.FloorToInt((point.x - m_grid.transform.position.x) / m_grid.CellSize);
+            int column = m_grid.ColumnAt(point.x);
             int row = column >= 0 && column < m_grid.Width ? m_grid.GetTopOpenRow(column) : -1;
             if (row < 0)
             {

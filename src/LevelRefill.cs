@@ -25,7 +25,7 @@ public class LevelRefill : MonoBehaviour
     private void OnLevelDataLoaded()
     {
         LevelManager level = LevelManager.Instance;
-        LevelData levelData = GameObject.FindGameObjectWithTag("LevelData").GetComponent<LevelData>();
+        LevelData levelData = LevelManager.CurrentLevelData;
         if (levelData.GetData(level.SmallGrid.GetDataKey()) == null)
         {
             level.SmallGrid.SetData(new Dictionary<string, object> { { "Width", level.Grid.Width * 2 + 1 }, { "Height", level.Grid.Height * 2 + 1 } });
@@ -61,7 +61,7 @@ public class LevelRefill : MonoBehaviour
         int hits = 0;
         foreach (BaseItem item in row)
         {
-            int column = Mathf.FloorToInt((item.transform.position.x - grid.transform.position.x) / grid.CellSize);
+            int column = grid.ColumnAt(item.transform.position.x);
             int count = 0;
             while (count < grid.Height && grid[column, count].GetCellItemCanFall() != null)
             {

@@ -9,16 +9,9 @@ public class MirrorChallenge : LevelChallenge
         get { return LevelManager.Instance.ClearAllMirrors ? LevelManager.Instance.TargetMirrorsCount : 0; }
     }
 
-    protected override void Awake()
+    protected override Events? CollectedEvent
     {
-        base.Awake();
-        EventManager.Connect(Events.MirrorCollected, Collected);
-    }
-
-    protected override void OnDestroy()
-    {
-        EventManager.Disconnect(Events.MirrorCollected, Collected);
-        base.OnDestroy();
+        get { return Events.MirrorCollected; }
     }
 
     private void Update()

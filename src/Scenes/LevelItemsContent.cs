@@ -29,12 +29,7 @@ public static class LevelItemsContent
     static GameObject Bomb()
     {
         GameObject prefab = PuzzleDataContent.Prefab(typeof(BombItem).Name, typeof(Animator));
-        Transform states = SceneBuilder.Create("FSMStates", prefab.transform).transform;
-        foreach (Type type in new[] { typeof(StateItemFall), typeof(StateItemMoveUp) })
-        {
-            string name = type.Name.Substring("StateItem".Length);
-            ((FSM.State)SceneBuilder.Get(SceneBuilder.Create(name, states, type).GetComponent(type), "m_state")).name = name;
-        }
+        PuzzleDataContent.States(prefab, typeof(StateItemFall), typeof(StateItemMoveUp));
         BombItem bomb = prefab.AddComponent<BombItem>();
         GameObject connection = PuzzleDataContent.Prefab("BombConnection", typeof(Animator));
         SceneBuilder.Create("Color", connection.transform, typeof(SpriteRenderer));

@@ -62,6 +62,18 @@ public static class PuzzleDataContent
         return prefab;
     }
 
+    // The "FSMStates" child the item takes its states from: one child per state component, named after its state.
+    internal static Transform States(GameObject prefab, params Type[] types)
+    {
+        Transform states = SceneBuilder.Create("FSMStates", prefab.transform).transform;
+        foreach (Type type in types)
+        {
+            string name = type.Name.Substring("StateItem".Length);
+            ((FSM.State)SceneBuilder.Get(SceneBuilder.Create(name, states, type).GetComponent(type), "m_state")).name = name;
+        }
+        return states;
+    }
+
     // A link between two items: a child "Link" holds its sprite.
     static GameObject LinkPrefab(string name)
     {
@@ -80,12 +92,7 @@ public static class PuzzleDataContent
         SceneBuilder.Set(item, "m_symbolIndex", -2);
         item.m_back = SceneBuilder.Create("Back", prefab.transform, typeof(SpriteRenderer));
         item.m_symbol = SceneBuilder.Create("Symbol", prefab.transform, typeof(SpriteRenderer));
-        Transform states = SceneBuilder.Create("FSMStates", prefab.transform).transform;
-        foreach (Type type in new[] { typeof(StateItemDrop), typeof(StateItemIdle), typeof(StateItemFall), typeof(StateItemLink), typeof(StateItemBurn), typeof(StateItemMoveUp) })
-        {
-            string name = type.Name.Substring("StateItem".Length);
-            ((FSM.State)SceneBuilder.Get(SceneBuilder.Create(name, states, type).GetComponent(type), "m_state")).name = name;
-        }
+        Transform states = States(prefab, typeof(StateItemDrop), typeof(StateItemIdle), typeof(StateItemFall), typeof(StateItemLink), typeof(StateItemBurn), typeof(StateItemMoveUp));
         StateItemLink link = states.FindChild("Link").GetComponent<StateItemLink>();
         SceneBuilder.Set(link, "m_colorLinkPrefab", LinkPrefab("ColorLink"));
         SceneBuilder.Set(link, "m_symbolLinkPrefab", LinkPrefab("SymbolLink"));

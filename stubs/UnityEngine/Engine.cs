@@ -19,7 +19,7 @@ namespace UnityEngine.StandIn
         static readonly List<AsyncOperation> s_asyncOps = new List<AsyncOperation>();
         static readonly List<GameObject> s_pending = new List<GameObject>();
         static readonly HashSet<(Collider, Collider)> s_overlaps = new HashSet<(Collider, Collider)>();
-        static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
+        static readonly Dictionary<(Type, string), (MethodInfo, int)> s_methods = new Dictionary<(Type, string), (MethodInfo, int)>();
         static int s_defer;
         static GameObject s_mouseTarget;
 
@@ -139,20 +139,21 @@ namespace UnityEngine.StandIn
             foreach (var t in go.transform.m_children.ToArray()) RefreshTree(t.m_gameObject);
         }
 
-        static MethodInfo FindMethod(Type type, string name)
+        // The message's method (most-derived declaration) and its parameter count, looked up once per type.
+        static (MethodInfo, int) FindMethod(Type type, string name)
         {
-            if (s_methods.TryGetValue((type, name), out var m)) return m;
+            if (s_methods.TryGetValue((type, name), out var found)) return found;
+            MethodInfo m = null;
             for (var t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (var mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (mi.Name == name && !mi.IsGenericMethodDefinition && mi.GetParameters().Length <= 1) { m = mi; break; }
-            return s_methods[(type, name)] = m;
+            return s_methods[(type, name)] = (m, m == null ? 0 : m.GetParameters().Length);
         }
 
         internal static object Send(MonoBehaviour b, string name, params object[] args)
         {
-            var m = FindMethod(b.GetType(), name);
+            var (m, n) = FindMethod(b.GetType(), name);
             if (m == null) return null;
-            int n = m.GetParameters().Length;
             if (n > args.Length) return null;
             try { return m.Invoke(b, n == 0 ? null : args); }
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
@@ -175,11 +176,7 @@ namespace UnityEngine.StandIn
         static List<MonoBehaviour> Behaviours()
         {
             var list = new List<MonoBehaviour>();
-            foreach (var go in s_objects.ToArray())
-            {
-                if (!go.IsLive || !go.activeInHierarchy) continue;
-                foreach (var c in go.m_components) if (c is MonoBehaviour b && !b.m_destroyed) list.Add(b);
-            }
+            foreach (var c in Find(typeof(MonoBehaviour))) list.Add((MonoBehaviour)c);
             return list;
         }
 
