@@ -141,7 +141,7 @@ public class GameProgress : SingletonMonoBehaviour<GameProgress, SingletonPolicy
                 m_data.stars[level.Key] = Mathf.Max(GetLevelStars(level.Key), level.Value.stars);
             }
         }
-        m_data.extraLives = extraLives;
+        m_data.extraLives = Mathf.Max(m_data.extraLives, extraLives);
         m_allStars = -1;
         Save();
         EventManager.SendSimpleEvent(Events.GameProgressUpdated);

@@ -60,6 +60,7 @@ public class ProgressTests
         System.Action onUpdate = () => updates++;
         EventManager.Connect(Events.GameProgressUpdated, onUpdate);
         GameProgress.Instance.SetLevelStars("Level_01", 3);
+        GameProgress.Instance.AddExtraLivesCount(1);
         GameProgress.Instance.UpdateFromServer(7, new Dictionary<string, srv.LevelProgress>
         {
             { "Level_01", new srv.LevelProgress { score = 100, stars = 1 } },
@@ -69,6 +70,7 @@ public class ProgressTests
         Assert.Equal(1, updates);
         Assert.Equal(7, GameProgress.Instance.LastLevelIndex);
         Assert.Equal(5, GameProgress.Instance.CountAllStars());
+        Assert.Equal(1, GameProgress.Instance.GetExtraLivesCount());
     }
 
     [Fact]
