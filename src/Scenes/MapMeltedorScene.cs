@@ -189,7 +189,7 @@ public static class MapMeltedorScene
         level.PlayerAvatarTransform.position = go.transform.position + new Vector3(-0.5f, 0f, 0f);
     }
 
-    static List<MapStar> Stars(Transform parent, string name)
+    internal static List<MapStar> Stars(Transform parent, string name)
     {
         return Enumerable.Range(1, 3).Select(i =>
         {

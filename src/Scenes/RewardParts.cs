@@ -59,11 +59,6 @@ public static class RewardParts
     // Map scene: the treasure-hunt manager with one chest per level of branch 1, beside the path.
     public static void TreasureHunt(Transform parent)
     {
-        Material empty = new Material(Shader.Find("Standard")) { name = "StarEmpty" };
-        Material full = new Material(Shader.Find("Standard")) { name = "StarFull" };
-        GameObject starEffect = Engine.Prefab("StarAppear");
-        GameObject fragment = Engine.Prefab("StarFragment");
-        fragment.AddComponent<FlyingHeart>();
         TreasureHuntManager manager = SceneBuilder.Add<TreasureHuntManager>("TreasureHunt", parent);
         var chests = new List<TreasureHuntChest>();
         int count = SingletonMonoBehaviour<GameManager>.Instance.TreasureHuntLevelsBranch.LevelsCount;
@@ -75,14 +70,7 @@ public static class RewardParts
             TreasureHuntChest chest = go.AddComponent<TreasureHuntChest>();
             SceneBuilder.Set(chest, "m_levelIndex", i);
             SceneBuilder.Set(chest, "m_gems", Gems(go.transform));
-            SceneBuilder.Set(chest, "m_stars", Enumerable.Range(1, 3).Select(s =>
-            {
-                MapStar star = SceneBuilder.Create("Star" + s, go.transform, typeof(MeshRenderer), typeof(MapStar)).GetComponent<MapStar>();
-                SceneBuilder.Set(star, "m_starEmpty", empty);
-                SceneBuilder.Set(star, "m_starAppearEffectPrefab", starEffect);
-                SceneBuilder.Set(star, "m_fragment", fragment);
-                return SceneBuilder.Set(star, "m_starFull", full);
-            }).ToList());
+            SceneBuilder.Set(chest, "m_stars", MapMeltedorScene.Stars(go.transform, "Star"));
             chests.Add(SceneBuilder.AutoWire(chest));
         }
         SceneBuilder.Set(manager, "m_chests", chests);

@@ -158,11 +158,12 @@ public class GameServer
         if (route.StartsWith("GET /currency/refresh/"))
         {
             // the store's paid receipts of this player, credited and consumed
+            JsonArray products = Config(query["ver"])["iapProducts"].AsArray();
             lock (Ralriro.ServicePayment.Receipts)
             {
                 foreach (string[] receipt in Ralriro.ServicePayment.Receipts.Where(r => r[0] == token).ToList())
                 {
-                    JsonNode product = Config(query["ver"])["iapProducts"].AsArray().FirstOrDefault(x => (string)x["productId"] == receipt[1]);
+                    JsonNode product = products.FirstOrDefault(x => (string)x["productId"] == receipt[1]);
                     p.coins += product != null ? (int)product["coins"] : 0;
                     Ralriro.ServicePayment.Receipts.Remove(receipt);
                 }
